@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class Sound : MonoBehaviour
+{
+    private static Sound instance;
+
+    private AudioSource audio;
+
+    private AudioClip _audioClip;
+
+    public static Sound Instance
+    {
+        get
+        {
+            // The instance is loaded lazily from the "Sound" prefab in Resources the first time it
+            // is requested.
+            if (instance == null)
+            {
+                GameObject go = (GameObject)Resources.Load("Sound");
+                instance = go.GetComponent<Sound>();
+            }
+            
+            return instance;
+        }
+    }
+
+    private void Awake()
+    {
+        this.audio = base.gameObject.GetComponent<AudioSource>();
+    }
+
+    public void PlayEffect()
+    {
+        // Does nothing without an audio source or a clip.
+        if (this.audio == null)
+        {
+            return;
+        }
+        if (this._audioClip == null)
+        {
+            return;
+        }
+        this.audio.PlayOneShot(this._audioClip);
+    }
+}
