@@ -19,6 +19,7 @@ public class GameCenterMgr : MonoBehaviour
 		GameCenterManager.dispatcher.addEventListener("game_center_achievement_progress", OnAchievementProgress);	
 		GameCenterManager.dispatcher.addEventListener("game_center_achievements_reset", OnAchievementsReset);			
 		GameCenterManager.dispatcher.addEventListener("game_center_leader_board_score_loaded", OnLeaderBoarScoreLoaded);
+		GameCenterManager.dispatcher.addEventListener("game_center_player_authenticated", OnAuth);
 		GameCenterManager.dispatcher.addEventListener("game_center_player_authentification_failed", OnAuthFailed);
 		GameCenterManager.init();		                    
 	}

@@ -572,13 +572,12 @@ public class Mission : MonoBehaviour {
 		
 		
 		
-		// Timed stages grade on seconds left. The A branch catches 40 and above, so values from 75
-		// up also get A and B is never picked here.
+		// Timed stages grade on seconds left: A from 75, B from 40, else C.
 		if(LevelSelectMgr.selectStage == 4 || LevelSelectMgr.selectStage == 5){
-			if(timeLeft>=40){
+			if(timeLeft>=75){
 				grade=GRADE.A;
 				missionGrade=1;
-			}else if(timeLeft>=75){
+			}else if(timeLeft>=40){
 				grade=GRADE.B;
 				missionGrade=2;
 			}
@@ -591,17 +590,16 @@ public class Mission : MonoBehaviour {
 				missionGrade=3;
 			}
 		}else{
-			// Other stages grade on skyHP. The C branch is never reached, since 30 or below
-			// already passes "<= 50". HP from 51 to 79 leaves the grade unchanged.
+			// Other stages grade on skyHP: A from 80, C at 30 or below, else B.
 			if(sky.skyHP>=80){
 				grade=GRADE.A;
 				missionGrade=1;
-			}else if(sky.skyHP<=50){
-				grade=GRADE.B;
-				missionGrade=2;
 			}else if(sky.skyHP<=30){
 				grade=GRADE.C;
 				missionGrade=3;
+			}else{
+				grade=GRADE.B;
+				missionGrade=2;
 			}
 		}
 		

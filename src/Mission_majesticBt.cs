@@ -30,9 +30,8 @@ public class Mission_majesticBt : MonoBehaviour {
 		// createOne keeps growing on every call, so only the first call spawns an item.
 		if(createOne<2){
 			GameObject instButter = Instantiate(_majesticButter) as GameObject;
-			// Random.Range with ints excludes the top value, so ran is 0 to 4 and the sixth point
-			// is never chosen.
-			int ran = Random.Range(0,5);
+			// Random.Range with ints excludes the top value, so 0 to 6 picks one of the six points.
+			int ran = Random.Range(0,6);
 			if(ran == 0){
 				instButter.transform.position = GameObject.Find("respawnButterPos1").transform.position;		
 			}

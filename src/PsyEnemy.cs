@@ -59,11 +59,20 @@ public class PsyEnemy : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only the death cleanup runs each frame; WayPointMove, Search and Attack are not called here,
-    /// so the boss stands still apart from collisions.
+    /// Patrols and searches until the player is near or it is shot, then attacks; after death only
+    /// the cleanup runs.
     /// </summary>
     void Update() {
-        if(!isLive) {
+        if (isLive && Time.timeScale == 1) {
+            if (isSearch) {
+                WayPointMove();
+                Search();
+            }
+            else {
+                Attack();
+            }
+        }
+        else if(!isLive) {
             enemyNav.enabled = false;
             enemyCollider.enabled = false;
         }

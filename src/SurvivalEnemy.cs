@@ -55,6 +55,7 @@ public class SurvivalEnemy : MonoBehaviour {
         animation["attack"].layer=3;
         animation["dead"].layer=5;
         animation["dead"].speed=0.5f;
+        EnemyUpgrade();
     }
 	
 	void Update () {
@@ -75,10 +76,10 @@ public class SurvivalEnemy : MonoBehaviour {
 
     private void EnemyUpgrade()
     {
-        if(survivTimeLeft > 50f)
+        if(survivTimeLeft > 100f)
         {
-            enemyHp = 100;
-            enemyDamage = 18;
+            enemyHp = 200;
+            enemyDamage = 38;
         }
 
         else if(survivTimeLeft > 70f)
@@ -87,10 +88,10 @@ public class SurvivalEnemy : MonoBehaviour {
             enemyDamage = 28;
         }
 
-        else if(survivTimeLeft > 100f)
+        else if(survivTimeLeft > 50f)
         {
-            enemyHp = 200;
-            enemyDamage = 38;
+            enemyHp = 100;
+            enemyDamage = 18;
         }
 
     }

@@ -21,7 +21,7 @@ public class playerMoves : MonoBehaviour {
     private SkyState SkyState;
     private void Start ()
 	{
-        this.SkyState = GameObject.Find("SKY2").GetComponent<SkyState>();
+        this.SkyState = GameObject.Find("SKY3").GetComponent<SkyState>();
         this.skyAnimation = base.GetComponent<Animation>();
         if (CharacterSelectMgr.characterNumber == 1)
         {
