@@ -9,29 +9,14 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
+    // Passed by the scripts only as a key of Hash, where it has no effect.
     public enum EaseType
     {
-        linear,
-        spring,
-        easeInQuad,
-        easeOutQuad,
-        easeInOutQuad,
-        easeInCubic,
-        easeOutCubic,
-        easeInOutCubic,
-        easeInExpo,
-        easeOutExpo,
-        easeInOutExpo,
-        easeInBounce,
-        easeOutBounce,
         easeInOutBounce,
-        punch,
     }
 
     public enum LoopType
     {
-        none,
-        loop,
         pingPong,
     }
 
@@ -40,8 +25,6 @@ public class iTween : MonoBehaviour
     public float time = 1f;
     public float delay;
 
-    EaseType easeType = EaseType.linear;
-    LoopType loopType = LoopType.none;
     Hashtable args;
     string onComplete;
     object onCompleteParams;
@@ -49,7 +32,6 @@ public class iTween : MonoBehaviour
 
     float clock;
     bool begun;
-    bool forward = true;
     bool finished;
 
     // Scale tweens: start and end scale. Move and punch: the amount.
@@ -149,8 +131,6 @@ public class iTween : MonoBehaviour
         }
         time = Number("time", 1f);
         delay = Number("delay", 0f);
-        easeType = EnumValue("easetype", EaseType.linear);
-        loopType = EnumValue("looptype", LoopType.none);
         onComplete = args["oncomplete"] as string;
         onCompleteParams = args["oncompleteparams"];
         onCompleteTarget = args["oncompletetarget"] as GameObject;
@@ -172,22 +152,11 @@ public class iTween : MonoBehaviour
         float run = clock - delay;
         if (time <= 0f || run >= time)
         {
-            if (loopType == LoopType.none || time <= 0f)
-            {
-                Apply(1f);
-                Finish();
-                return;
-            }
-            run -= time;
-            while (run >= time)
-                run -= time;
-            clock = delay + run;
-            if (loopType == LoopType.pingPong)
-                forward = !forward;
+            Apply(1f);
+            Finish();
+            return;
         }
-
-        float progress = run / time;
-        Apply(forward ? progress : 1f - progress);
+        Apply(run / time);
     }
 
     // Start values are taken when the delay is over.
@@ -224,9 +193,8 @@ public class iTween : MonoBehaviour
         }
     }
 
-    void Apply(float progress)
+    void Apply(float e)
     {
-        float e = Ease(easeType, progress);
         switch (type)
         {
             case "scaleto":
@@ -238,7 +206,7 @@ public class iTween : MonoBehaviour
                 moved = e;
                 break;
             case "punchscale":
-                transform.localScale = start + amount * Punch(progress);
+                transform.localScale = start + amount * Punch(e);
                 break;
             case "color":
                 for (int i = 0; i < colorFrom.Length; i++)
@@ -345,17 +313,6 @@ public class iTween : MonoBehaviour
         }
     }
 
-    T EnumValue<T>(string key, T fallback) where T : struct
-    {
-        object v = args[key];
-        if (v is T)
-            return (T)v;
-        T parsed;
-        if (v is string && Enum.TryParse((string)v, true, out parsed))
-            return parsed;
-        return fallback;
-    }
-
     static Color Mix(Color a, Color b, float t)
     {
         return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
@@ -367,54 +324,5 @@ public class iTween : MonoBehaviour
         if (t <= 0f || t >= 1f)
             return 0f;
         return (float)(Math.Sin(t * Math.PI * 6.0) * (1.0 - t));
-    }
-
-    static float Ease(EaseType ease, float t)
-    {
-        switch (ease)
-        {
-            case EaseType.easeInQuad:
-                return t * t;
-            case EaseType.easeOutQuad:
-                return 1f - (1f - t) * (1f - t);
-            case EaseType.easeInOutQuad:
-                return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-            case EaseType.easeInCubic:
-                return t * t * t;
-            case EaseType.easeOutCubic:
-                return 1f - (1f - t) * (1f - t) * (1f - t);
-            case EaseType.easeInOutCubic:
-                return t < 0.5f ? 4f * t * t * t : 1f - 4f * (1f - t) * (1f - t) * (1f - t);
-            case EaseType.easeInExpo:
-                return t <= 0f ? 0f : (float)Math.Pow(2.0, 10.0 * (t - 1.0));
-            case EaseType.easeOutExpo:
-                return t >= 1f ? 1f : 1f - (float)Math.Pow(2.0, -10.0 * t);
-            case EaseType.easeInOutExpo:
-                if (t <= 0f || t >= 1f)
-                    return t <= 0f ? 0f : 1f;
-                return t < 0.5f
-                    ? (float)Math.Pow(2.0, 20.0 * t - 10.0) / 2f
-                    : 1f - (float)Math.Pow(2.0, -20.0 * t + 10.0) / 2f;
-            case EaseType.easeInBounce:
-                return 1f - Bounce(1f - t);
-            case EaseType.easeOutBounce:
-                return Bounce(t);
-            case EaseType.easeInOutBounce:
-                return t < 0.5f ? (1f - Bounce(1f - 2f * t)) / 2f : (1f + Bounce(2f * t - 1f)) / 2f;
-            case EaseType.spring:
-                // Overshoots and settles on 1.
-                return 1f - (float)(Math.Cos(t * Math.PI * 2.5) * (1.0 - t) * (1.0 - t));
-            default:
-                // linear; "punch" as an ease is treated as linear too.
-                return t;
-        }
-    }
-
-    // Rises to 1 in hops that get smaller: 0 at the start, touching 1 three times on the way.
-    static float Bounce(float t)
-    {
-        if (t <= 0f || t >= 1f)
-            return t <= 0f ? 0f : 1f;
-        return 1f - (float)(Math.Abs(Math.Cos(t * Math.PI * 3.5)) * (1.0 - t) * (1.0 - t));
     }
 }
