@@ -85,12 +85,14 @@ public class UIGrid : MonoBehaviour
     }
 }
 
-// Shared clock of the tweens below: runs from 0 to 1 over `duration` seconds of scaled time,
-// then switches itself off. A new Begin on the same object restarts it from the current value.
+// Shared clock of the tweens below: runs from 0 to 1 over `duration` seconds, then switches itself
+// off. A new Begin on the same object restarts it from the current value. Like NGUI's tweens, it
+// ignores the time scale unless told otherwise, so a panel still slides in at timeScale 0.
 public abstract class UITweener : MonoBehaviour
 {
     public float duration = 1f;
     public float elapsed;
+    public bool ignoreTimeScale = true;
 
     protected abstract void Sample(float factor);
 
@@ -120,7 +122,7 @@ public abstract class UITweener : MonoBehaviour
 
     protected void Step()
     {
-        elapsed += Time.deltaTime;
+        elapsed += ignoreTimeScale ? Engine.frameTime : Time.deltaTime;
         float factor = duration > 0f ? elapsed / duration : 1f;
         if (factor >= 1f)
         {

@@ -120,7 +120,10 @@ namespace UnityEngine
                 if (m == null) continue;
                 found = true;
                 object[] args = m.GetParameters().Length == 0 ? null : new[] { value };
-                object result = m.Invoke(c, args);
+                object result;
+                // As in Unity, a receiver's exception is logged and the sender goes on.
+                try { result = m.Invoke(c, args); }
+                catch (TargetInvocationException e) { Debug.LogError($"{e.InnerException.GetType().Name} in {c.GetType().Name}.{methodName}: {e.InnerException.Message}"); continue; }
                 if (result is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
             }
             if (!found && options == SendMessageOptions.RequireReceiver)
