@@ -112,7 +112,7 @@ public class StageTests
         Assert.Equal("Find Blue Portal!", Text("UI Root/SubMissionCpl/Label"));
         game.Run("hit SKY3 Butter1");
         Sky.DamageCalulate(42);
-        Assert.Equal(60, Sky.skyHP);
+        Assert.Equal(60, Sky.skyHP); // grade B between 31 and 79 HP: two stars, two chimes
 
         string log = game.Run("enter SKY3 ClearPortal") + game.Run("wait 4");
         Assert.Contains("sound clear", log);
