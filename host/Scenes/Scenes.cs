@@ -21,6 +21,7 @@ public static partial class Scenes
         foreach (MethodInfo m in typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
             foreach (SceneAttribute a in m.GetCustomAttributes<SceneAttribute>())
                 Engine.scenes[a.name] = () => m.Invoke(null, null);
+        CommonPrefabs();
     }
 
     [Scene("0_splashScene")]
