@@ -181,6 +181,7 @@ public class Game
             if (parts.Count == 0 && name == null && go.transform.childCount > 0) continue;
             sb.AppendLine($"{Path(go)} at {go.transform.position}{(parts.Count > 0 ? ": " + string.Join("; ", parts) : "")}");
         }
+        if (name == null && RenderSettings.fog) sb.AppendLine($"fog {RenderSettings.fogMode}, density {Format(RenderSettings.fogDensity)}");
         return sb.ToString().TrimEnd();
     }
 

@@ -6,71 +6,72 @@ using static Build;
 
 public static partial class Scenes
 {
-    // The boss room lies away from the stage, along +z: the fire wall (deadline) starts behind the
-    // player's start and walks forward; the waves come from the far end towards it.
+    // The boss room lies away from the stage, along +z: the fire wall (the deadline) starts behind
+    // the player's start and comes forward; the waves come from the far end towards it.
     static readonly Vector3 bossRoomAt = new Vector3(0, 0, 200);
     const float cutsceneLength = 4;     // the boss intro clip, in seconds
-    const int roomWaveSize = 3;            // roomWalkers in one wave
+    const int roomWaveSize = 3;         // walkers in one wave
 
-    // The walker of each boss-room stage (by story stage number), as a prefab usable with `add`.
+    // The walker of each boss-room stage (by story stage number), a prefab usable with `add`.
     static readonly string[] roomWalkers = { null, null, "bossRoomEnemy", "FanBossRoomEnemy", "ZombieBossRoomEnemy" };
 
-    // The hook the stage builders call last: stages 2-4 (2_stage1_forest, 2_stage2_hollywood,
-    // 2_stage3_zombie) get a boss room; other stages nothing.
+    // The hook the stage builders call: stages 2-4 (2_stage1_forest, 2_stage2_hollywood,
+    // 2_stage3_zombie) get a boss room, other stages nothing. It goes after the stage's enemies, so
+    // that their boss sleeps until the way back.
     public static void BossRoom(int stage)
     {
         if (stage < 2 || stage > 4) return;
-        GameObject sky = AnyNamed("SKY3");
+        // A bare wave trigger and deadline that the stage made in the room's place are set aside.
+        foreach (string bare in new[] { "Trigger_wave", "DeadLine" }) AnyNamed(bare)?.SetActive(false);
 
-        // The portal in the stage: the boss cutscene, then into the fogged room.
+        // The portal in the stage: the boss cutscene (cameras, HUD and minimap off), then the room.
         GameObject ani = Obj("BossAni", active: false);
         ani.AddComponent<Camera>();
         Anim(ani).AddClip("boss_intro", cutsceneLength);
+        Label("Label(Cutscene)", ani, "The boss wakes in its den...");
         GameObject skip = Sprite("SkipBtn", ani, "skip_btn").gameObject;
         Label("Label", skip, "Skip");
         GameObject portal = Obj("PortalBossRoom", x: 25, y: 1, z: 25);
         portal.AddComponent<SphereCollider>().isTrigger = true;
         portal.AddComponent<MeshRenderer>();
         Add<TextureChange>(portal, ("_texture", Picture("portal_swirl")));
-        Add<PortalMgr>(portal, ("_bossAniObj", ani), ("_skyObjCamera", AnyNamed("SkyCamera")), ("_UICamera", AnyNamed("UI Root")),
+        Add<PortalMgr>(portal, ("_bossAniObj", ani), ("_skyObjCamera", AnyNamed("SkyCamera")), ("_UICamera", AnyNamed("UICamera")),
             ("_hudObj", AnyNamed("HUD")), ("_miniMapCamera", AnyNamed("MiniMapCamera")), ("_skipBtn", skip));
 
         // The room: floor, start, wave trigger, spawn point, fire wall, message, the two fire doors.
-        GameObject floor = Obj("BossRoomFloor", x: bossRoomAt.x, y: bossRoomAt.y, z: bossRoomAt.z + 15);
+        GameObject room = Obj("BossRoom", x: bossRoomAt.x, y: bossRoomAt.y, z: bossRoomAt.z);
+        GameObject floor = Obj("BossRoomFloor", room, z: 15);
         floor.transform.localScale = new Vector3(20, 1, 40);
         floor.AddComponent<SimplePlane>();
-        Obj("BossRoomStartPosition", x: bossRoomAt.x, y: bossRoomAt.y, z: bossRoomAt.z);
-        GameObject spawn = Obj("BossEnemys", x: bossRoomAt.x, y: bossRoomAt.y, z: bossRoomAt.z + 30);
-        spawn.AddComponent<SpawnGizmos>();
-        GameObject deadLine = Obj("DeadLine", x: bossRoomAt.x, y: bossRoomAt.y, z: bossRoomAt.z - 5, tag: "deadLine");
+        Obj("BossRoomStartPosition", room, y: 1);
+        Obj("BossEnemys", room, z: 30).AddComponent<SpawnGizmos>();
+        GameObject deadLine = Obj("DeadLine", room, z: -5, tag: "deadLine");
         deadLine.AddComponent<BoxCollider>();
         deadLine.AddComponent<MeshRenderer>();
         Add<TextureChange>(deadLine, ("_texture", Picture("fire_wall")));
-        GameObject popup = Obj("MessagePopup", y: 800);
+        GameObject popup = Obj("MessagePopup", AnyNamed("UI Root"), y: 800);
         Sprite("Sprite(MessageBg)", popup, "message_bg");
-        Label("Label(Message)", popup, "The roomWalkers come in waves and the fire wall follows: find the way back!");
-        GameObject fireL = RoomFireDoor("FireMove_L", -2), fireR = RoomFireDoor("FireMove_R", 2);
-        GameObject trigger = Obj("Trigger_wave", x: bossRoomAt.x, y: bossRoomAt.y, z: bossRoomAt.z + 2);
+        Label("Label(Message)", popup, "The walkers come in waves and the fire wall follows: find the way back!");
+        GameObject trigger = Obj("Trigger_wave", room, z: 2);
         trigger.AddComponent<BoxCollider>().isTrigger = true;
         Add<TriggerWave>(trigger, ("_deadLine", deadLine), ("_messagePopup", popup), ("_enemyGroup", RoomWave(stage)),
-            ("_fireMove_l", fireL), ("_fireMove_r", fireR), ("_bossRoomSound", Clip("boss_room_music")));
+            ("_fireMove_l", RoomFireDoor("FireMove_L", room, -2)), ("_fireMove_r", RoomFireDoor("FireMove_R", room, 2)),
+            ("_bossRoomSound", Clip("boss_room_music")));
 
         // The way back to the stage, where the boss wakes and its music starts once.
-        GameObject back = Obj("ComebackPos_Parent", x: 30, z: 30);
-        Obj("ComebackPos", back, z: 2);
+        Obj("ComebackPos", Obj("ComebackPos_Parent", x: 30, z: 30), y: 1, z: 2);
         GameObject music = Obj("BossSoundTrigger", x: 30, z: 35, active: false);
         music.AddComponent<BoxCollider>().isTrigger = true;
         Add<BossTrigger>(music, ("_bossSound", Clip("boss_music")));
-        GameObject way = Obj("PortalComeback", x: bossRoomAt.x, y: bossRoomAt.y + 1, z: bossRoomAt.z + 40);
+        GameObject way = Obj("PortalComeback", room, y: 1, z: 40);
         way.AddComponent<SphereCollider>().isTrigger = true;
         Add<PortalComeback>(way, ("_bossSoundTrigger", music), ("bossMob", RoomBoss()));
-        if (sky == null) Engine.Log("error: boss room without SKY3");
     }
 
     // A fire door of the room: it slides apart when the waves start, and its effect can be fired.
-    static GameObject RoomFireDoor(string name, float x)
+    static GameObject RoomFireDoor(string name, GameObject room, float x)
     {
-        GameObject door = Obj(name, x: bossRoomAt.x + x, y: bossRoomAt.y, z: bossRoomAt.z + 10);
+        GameObject door = Obj(name, room, x, 0, 10);
         door.AddComponent<MeshRenderer>();
         Add<TextureChange>(door, ("_texture", Picture("fire")));
         Add<ParticleEffect>(door, ("_particle", RoomEffect("FireEffect")));
@@ -86,7 +87,7 @@ public static partial class Scenes
         return boss;
     }
 
-    // One wave: roomWalkers under a root that lets them go in its first frame.
+    // One wave: walkers under a root that lets them go in its first frame.
     static GameObject RoomWave(int stage) => Prefab("BossWave" + stage, go =>
     {
         var list = Enumerable.Range(0, roomWaveSize).Select(i => RoomWalker(roomWalkers[stage], Obj(roomWalkers[stage], go, x: (i - 1) * 2))).ToArray();

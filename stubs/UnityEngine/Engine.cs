@@ -46,6 +46,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects.Where(g => g.transform.parent == null && !g.keep).ToList()) Kill(go);
             Application.loadedLevelName = level;
+            RenderSettings.fog = false;   // fog is a scene's setting; the host's scenes start without it
             Log($"level loaded: {level}");
             loading = true;
             try { scenes[level](); }
