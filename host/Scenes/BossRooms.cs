@@ -22,7 +22,7 @@ public static partial class Scenes
     {
         if (stage < 2 || stage > 4) return;
         // A bare wave trigger and deadline that the stage made in the room's place are set aside.
-        foreach (string bare in new[] { "Trigger_wave", "DeadLine" }) AnyNamed(bare)?.SetActive(false);
+        foreach (string bare in new[] { "Trigger_wave", "DeadLine" }) Part(bare)?.SetActive(false);
 
         // The portal in the stage: the boss cutscene (cameras, HUD and minimap off), then the room.
         GameObject ani = Obj("BossAni", active: false);
@@ -35,8 +35,8 @@ public static partial class Scenes
         portal.AddComponent<SphereCollider>().isTrigger = true;
         portal.AddComponent<MeshRenderer>();
         Add<TextureChange>(portal, ("_texture", Picture("portal_swirl")));
-        Add<PortalMgr>(portal, ("_bossAniObj", ani), ("_skyObjCamera", AnyNamed("SkyCamera")), ("_UICamera", AnyNamed("UICamera")),
-            ("_hudObj", AnyNamed("HUD")), ("_miniMapCamera", AnyNamed("MiniMapCamera")), ("_skipBtn", skip));
+        Add<PortalMgr>(portal, ("_bossAniObj", ani), ("_skyObjCamera", Part("SkyCamera")), ("_UICamera", Part("UICamera")),
+            ("_hudObj", Part("HUD")), ("_miniMapCamera", Part("MiniMapCamera")), ("_skipBtn", skip));
 
         // The room: floor, start, wave trigger, spawn point, fire wall, message, the two fire doors.
         GameObject room = Obj("BossRoom", x: bossRoomAt.x, y: bossRoomAt.y, z: bossRoomAt.z);
@@ -49,7 +49,7 @@ public static partial class Scenes
         deadLine.AddComponent<BoxCollider>();
         deadLine.AddComponent<MeshRenderer>();
         Add<TextureChange>(deadLine, ("_texture", Picture("fire_wall")));
-        GameObject popup = Obj("MessagePopup", AnyNamed("UI Root"), y: 800);
+        GameObject popup = Obj("MessagePopup", Part("UI Root"), y: 800);
         Sprite("Sprite(MessageBg)", popup, "message_bg");
         Label("Label(Message)", popup, "The walkers come in waves and the fire wall follows: find the way back!");
         GameObject trigger = Obj("Trigger_wave", room, z: 2);
@@ -133,7 +133,4 @@ public static partial class Scenes
             Add<playerScript>(player, ("_uiHPsprite", Sprite("Sprite(HP)", player, "hp_bar")));
         });
     }
-
-    // An object of the scene by name, active or not.
-    static GameObject AnyNamed(string name) => Engine.objects.FirstOrDefault(g => g.name == name);
 }

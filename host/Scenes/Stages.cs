@@ -24,6 +24,7 @@ public static partial class Scenes
     {
         Story(2, "Find 5 pieces of evidence and defeat 15 mobs", new Vector3(0, 1, 60));
         Pickups("Evidence", "pic", 5, 12);
+        BossRoom(2);
     }
 
     [Scene("2_stage2_hollywood")]
@@ -31,6 +32,7 @@ public static partial class Scenes
     {
         Story(3, "Find 5 maps and defeat 16 celebs", new Vector3(0, 1, 60));
         Pickups("Map", "map", 5, 12);
+        BossRoom(3);
     }
 
     [Scene("2_stage3_zombie")]
@@ -48,6 +50,7 @@ public static partial class Scenes
         GameObject view = Sprite("DocView", ui, "document").gameObject;
         view.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
         Add<docItemScript>(doc, ("_docItem", view), ("_clearSound", Clip("clear")));
+        BossRoom(4);
     }
 
     [Scene("2_stage4_squid")]
