@@ -78,14 +78,10 @@ public static partial class Scenes
         return door;
     }
 
-    // The stage's boss (made by the enemies' part of the stage), woken by the way back; asleep until then.
-    static GameObject RoomBoss()
-    {
-        GameObject boss = Engine.objects.FirstOrDefault(g => g.GetComponent<KingEnemy>() || g.GetComponent<PsyEnemy>() || g.GetComponent<KingSquidEnemy>());
-        boss ??= Obj("Boss");
-        boss.SetActive(false);
-        return boss;
-    }
+    // The stage's boss, put in the stage by the enemies' part before this hook, woken (if asleep) by
+    // the way back; a stage without one gets a sleeping stand-in, so that the way back works.
+    static GameObject RoomBoss() =>
+        Engine.objects.FirstOrDefault(g => g.GetComponent<KingEnemy>() || g.GetComponent<PsyEnemy>() || g.GetComponent<KingSquidEnemy>()) ?? Obj("BossMob", active: false);
 
     // One wave: walkers under a root that lets them go in its first frame.
     static GameObject RoomWave(int stage) => Prefab("BossWave" + stage, go =>
