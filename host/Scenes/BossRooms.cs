@@ -17,7 +17,7 @@ public static partial class Scenes
 
     // The hook the stage builders call: stages 2-4 (2_stage1_forest, 2_stage2_hollywood,
     // 2_stage3_zombie) get a boss room, other stages nothing. It goes after the stage's enemies, so
-    // that their boss sleeps until the way back.
+    // that the way back finds their boss.
     public static void BossRoom(int stage)
     {
         if (stage < 2 || stage > 4) return;
