@@ -33,7 +33,9 @@ public class Game
         var fields = assemblies.SelectMany(a => a.GetTypes()).Where(t => !t.IsGenericTypeDefinition)
             .SelectMany(t => t.GetFields(flags)).Where(f => !f.IsLiteral && !f.IsInitOnly);
         if (initialStatics.Count == 0) foreach (FieldInfo f in fields) initialStatics[f] = f.GetValue(null);
-        else foreach (var p in initialStatics) p.Key.SetValue(null, p.Value);
+        // A collection the scripts fill (a cache) starts empty again, as a new object.
+        else foreach (var p in initialStatics)
+            p.Key.SetValue(null, p.Value is System.Collections.ICollection c && c.Count == 0 ? Activator.CreateInstance(p.Value.GetType()) : p.Value);
     }
 
     public string Start(string level = "0_splashScene")
