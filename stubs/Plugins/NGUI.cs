@@ -85,7 +85,8 @@ public class UIGrid : MonoBehaviour
     }
 }
 
-// Shared clock of the tweens below: runs from 0 to 1 over `duration` seconds of scaled time,
+// Shared clock of the tweens below: runs from 0 to 1 over `duration` seconds of real time (NGUI's
+// tweens ignore the time scale, so a panel slides in while the game is paused at timeScale 0),
 // then switches itself off. A new Begin on the same object restarts it from the current value.
 public abstract class UITweener : MonoBehaviour
 {
@@ -120,7 +121,7 @@ public abstract class UITweener : MonoBehaviour
 
     protected void Step()
     {
-        elapsed += Time.deltaTime;
+        elapsed += Engine.frameTime;
         float factor = duration > 0f ? elapsed / duration : 1f;
         if (factor >= 1f)
         {
