@@ -12,7 +12,7 @@ public static partial class Scenes
     // Wave n sends SurvivalEnemy{n}: HP and damage grow by wave, until SurvivalEnemy's own upgrade
     // (after 50, 70 and 100 s of play) sets them for every later spawn.
     const int survivalWaves = 8;
-    static int WaveHp(int wave) => 20 + 10 * wave;
+    static int WaveHp(int wave) => 10 * wave;
     static int WaveDamage(int wave) => 6 + 2 * wave;
 
     [Scene("1_survivalReadyScene")]
@@ -28,25 +28,28 @@ public static partial class Scenes
             panels[i] = Obj("AchievementPanel" + i, ui);
             Label("Label(Achievement)", panels[i], $"{killThresholds[i]} kills: +{killBonuses[i]}");
         }
-        Obj("PlayBtn", ui);
-        Obj("BackBtn", ui);
+        Sprite("OnClickGamePlay", ui, "play_btn");
+        Sprite("OnClickBack", ui, "back_btn");
         Add<SurvivalReadyMgr>(Obj("SurvivalReadyMgr"), ("_achievementPanel", panels), ("_bgSound", Clip("survival_ready_music")));
     }
 
-    // The survival parts of 2_survivalMode: count-in, waves, achievements, end popup.
-    static void SurvivalParts(GameObject ui, GameObject mission, SkyState sky)
+    [Scene("2_survivalMode")]
+    static void SurvivalMode()
     {
+        GameObject ui = StageCommon();
+        // SkyState and GameMenuMgr also read __Mission's story Mission (cleared or not): it is there
+        // but off, as its Start and timer are for the story stages.
+        GameObject mission = Obj("__Mission");
+        Add<Mission>(mission).enabled = false;
         GameObject count = Obj("CountPanel", ui);
         Sprite("Sprite(count3)", count, "survivalcount3_pad");
         Add<SurvivalMission>(mission, ("_countPanel", count));
 
-        Label("Label(Wave)", ui);
-        GameObject hud = Obj("SurvivalHUD", ui);
+        GameObject hud = Part("HUD");
+        Label("Label(Wave)", hud);
         GameObject achievement = Obj("AchievementPanel", ui);
-        GameObject end = Obj("SurvivalEndPopup", ui, 0, -800);
-        Obj("RestartBtn", end);
-        Obj("BragBtn", end);
-        Obj("MainBtn", end);
+        GameObject end = Part("SurvivalEndPopup");
+        foreach (string b in new[] { "OnClickSurvivRestart", "OnBragClicked", "OnClickMainYes" }) Sprite(b, end, b);
         var enemies = new GameObject[survivalWaves];
         for (int i = 0; i < survivalWaves; i++) enemies[i] = SurvivalEnemy(i + 1);
         Add<reSpawnEnemyMgr>(Obj("__RespawnEnemy"), ("_enemy", enemies), ("_achievement", achievement),
@@ -55,8 +58,6 @@ public static partial class Scenes
             ("enemyKillNumLabel", Label("Label(EnemyKillNum)", end)),
             ("achievKillLabel", Label("Label(AchievKill)", achievement)), ("achievBonusLabel", Label("Label(AchievBonus)", achievement)),
             ("killAchievNumber", killThresholds), ("bonusButter", killBonuses));
-        Set(sky, "_survivalEndPopup", end);
-        Set(sky, "_survivSound", Clip("survival_music"));
     }
 
     static GameObject SurvivalEnemy(int wave) => Prefab("SurvivalEnemy" + wave, go =>
@@ -67,6 +68,6 @@ public static partial class Scenes
         go.AddComponent<CapsuleCollider>();
         Add<SurvivalEnemy>(go, ("enemyHp", WaveHp(wave)), ("enemyDamage", WaveDamage(wave)),
             ("_attackSound", Clip("mob_attack")), ("_hurtSound", Clip("mob_hurt")), ("_dieSound", Clip("mob_die")),
-            ("_dropItem", new[] { Prefab("butter", null, tag: "butter"), Prefab("lifeItem", null, tag: "lifeItem") }));
+            ("_dropItem", new[] { prefabs["butter"], prefabs["lifeItem"] }));
     }, tag: "enemy");
 }
