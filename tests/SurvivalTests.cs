@@ -128,6 +128,10 @@ public class SurvivalTests
     public void DeathOrTimeOutShowsTheEndPopupWithBragAndRestart()
     {
         var game = Survival();
+        game.Run("tap OnClickPause");
+        Assert.Equal(0f, Time.timeScale);
+        game.Run("tap OnClickResume");
+        Assert.Equal(1f, Time.timeScale);
         Kill(game, 2);
         Random.seed = 1;
         Sky.skyHP = 1;

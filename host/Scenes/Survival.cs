@@ -50,6 +50,8 @@ public static partial class Scenes
         GameObject achievement = Obj("AchievementPanel", ui);
         GameObject end = Part("SurvivalEndPopup");
         foreach (string b in new[] { "OnClickSurvivRestart", "OnBragClicked", "OnClickMainYes" }) Sprite(b, end, b);
+        // The pause menu's restart starts survival again (its story restart asks for story loading).
+        Sprite("OnClickSurvivRestart", Part("MenuPanel"), "restart_btn");
         var enemies = new GameObject[survivalWaves];
         for (int i = 0; i < survivalWaves; i++) enemies[i] = SurvivalEnemy(i + 1);
         Add<reSpawnEnemyMgr>(Obj("__RespawnEnemy"), ("_enemy", enemies), ("_achievement", achievement),
