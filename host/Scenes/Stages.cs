@@ -17,6 +17,7 @@ public static partial class Scenes
         GameObject tuto = Obj("Tutorial", ui);
         Add<TutorialMgr>(tuto, ("_tutoImage", Enumerable.Range(1, 3).Select(i => Sprite($"TutoImage{i}", tuto)).ToArray()),
             ("_passButton", Label("Label(Skip)", tuto, "Skip")));
+        StageEnemies(1);
     }
 
     [Scene("2_stage1_forest")]
@@ -24,6 +25,7 @@ public static partial class Scenes
     {
         Story(2, "Find 5 pieces of evidence and defeat 15 mobs", new Vector3(0, 1, 60));
         Pickups("Evidence", "pic", 5, 12);
+        StageEnemies(2);
     }
 
     [Scene("2_stage2_hollywood")]
@@ -31,6 +33,7 @@ public static partial class Scenes
     {
         Story(3, "Find 5 maps and defeat 16 celebs", new Vector3(0, 1, 60));
         Pickups("Map", "map", 5, 12);
+        StageEnemies(3);
     }
 
     [Scene("2_stage3_zombie")]
@@ -48,6 +51,7 @@ public static partial class Scenes
         GameObject view = Sprite("DocView", ui, "document").gameObject;
         view.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
         Add<docItemScript>(doc, ("_docItem", view), ("_clearSound", Clip("clear")));
+        StageEnemies(4);
     }
 
     [Scene("2_stage4_squid")]
@@ -57,6 +61,7 @@ public static partial class Scenes
         GameObject item = Prefab("majesticButter", b => { b.AddComponent<Collider>(); Add<DropItemScript>(b); }, "majesticButter");
         for (int i = 0; i < 6; i++) Obj($"respawnButterPos{i + 1}", null, 15 * (i % 3) - 15, 1, i < 3 ? 40 : -40);
         Add<Mission_majesticBt>(Obj("MajesticButterMgr"), ("_majesticButter", item));
+        StageEnemies(5);
     }
 
     // The story part of stage 1 to 5: the shared part, __Mission with its HUD labels, the mission
