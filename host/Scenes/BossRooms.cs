@@ -21,9 +21,6 @@ public static partial class Scenes
     public static void BossRoom(int stage)
     {
         if (stage < 2 || stage > 4) return;
-        // A bare wave trigger and deadline that the stage made in the room's place are set aside.
-        foreach (string bare in new[] { "Trigger_wave", "DeadLine" }) Part(bare)?.SetActive(false);
-
         // The portal in the stage: the boss cutscene (cameras, HUD and minimap off), then the room.
         GameObject ani = Obj("BossAni", active: false);
         ani.AddComponent<Camera>();
