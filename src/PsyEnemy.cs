@@ -149,6 +149,7 @@ public class PsyEnemy : MonoBehaviour {
             iTween.ColorFrom(this.gameObject, iTween.Hash("r", 20, "time", 0.02, "delay", 0.02));
 
             isDamaged = true;
+            isSearch = false;
 
             if (isDamaged && MenuMgr.isEffectSound) {
                 GetComponent<AudioSource>().PlayOneShot(_hurtSound);

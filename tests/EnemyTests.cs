@@ -205,6 +205,13 @@ public class EnemyTests
         Assert.Contains("sound psy_attack", log);
         Assert.Equal(30, Sky.skyHP);
         Assert.True(Vector3.Distance(psy.transform.position, Find("SKY3").transform.position) < 1.2f);
+
+        // Shot from beyond 10, it stops patrolling and comes for the player.
+        Find("SKY3").transform.position = psy.transform.position + new Vector3(0, 1, -15);
+        game.Wait(0.5f);
+        Shoot(game, "PsyBoss");
+        game.Wait(2);
+        Assert.True(Vector3.Distance(psy.transform.position, Find("SKY3").transform.position) < 12);
     }
 
     [Fact]
