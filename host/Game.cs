@@ -50,6 +50,7 @@ public class Game
     {
         string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0) return "";
+        string level = Application.loadedLevelName;
         try
         {
             switch (w[0])
@@ -74,6 +75,8 @@ public class Game
         {
             Engine.Log($"cannot {line}: {e.Message}");
         }
+        // A press that loads a level shows it after its first frame, as a player sees it.
+        if (w[0] != "wait" && Application.loadedLevelName != level && !Engine.quit) Step();
         return Flush();
     }
 

@@ -52,13 +52,11 @@ public class MenuTests
     {
         var game = new Game();
         game.Start("0_startScene");
-        game.Run("tap OnClickPlay");
-        Assert.Contains("music menu_bgm plays on MainSound", game.Run("wait 0.02"));
+        Assert.Contains("music menu_bgm plays on MainSound", game.Run("tap OnClickPlay"));
         AudioSource music = Find("MainSound").GetComponent<AudioSource>();
         Assert.True(music.enabled);
 
         game.Run("tap OnClickNext");
-        game.Run("wait 0.02");
         var copies = Engine.objects.Where(g => g.name == "MainSound").ToList();
         Assert.Equal(2, copies.Count);
         Assert.True(copies[0].activeSelf && copies[0].GetComponent<AudioSource>() == music);
@@ -71,12 +69,12 @@ public class MenuTests
         game.Run("tap EquipItemButton");
         game.Run("tap OnClickNext");
         game.Run("tap OnClickStoryMode");
-        game.Run("wait 0.02");
         Assert.Equal("1_stageSelectScene", Application.loadedLevelName);
         Assert.False(On("MainSound"));
         Assert.False(Find("Camera").GetComponent<AudioSource>().enabled);
-        Assert.Contains("level loaded: 1_equipScene", game.Run("tap OnClickBack"));
-        Assert.Contains("music menu_bgm plays on MainSound", game.Run("wait 0.02"));
+        string log = game.Run("tap OnClickBack");
+        Assert.Contains("level loaded: 1_equipScene", log);
+        Assert.Contains("music menu_bgm plays on MainSound", log);
     }
 
     [Fact]
