@@ -208,6 +208,14 @@ public class StageTests
         Assert.Equal("30", Text("Label(MaxBullet)"));
         Assert.Contains("sound reload", Reload(game));
         Assert.Equal(("30", "0"), (Text("Label(CurrentBullet)"), Text("Label(MaxBullet)")));
+
+        // The magazine-only gun: a full magazine of its type, one shot a tap.
+        game.Run("add NormalGun 0 1 0");
+        var normal = GameObject.Find("NormalGun(Clone)").GetComponent<NormalGunStat>();
+        game.Wait(0.3f);
+        Assert.Equal(50, normal.currentBulletNum);
+        Shoot(game);
+        Assert.Equal(49, normal.currentBulletNum);
     }
 
     [Fact]

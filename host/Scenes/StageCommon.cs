@@ -91,6 +91,17 @@ public static partial class Scenes
             ("_weaponObject", guns), ("_bgSound", Enumerable.Range(1, 5).Select(i => Clip($"stage{i}_music")).ToArray()), ("_survivSound", Clip("survival_music")),
             ("_warningSound", Clip("warning")), ("_butterCollectSound", Clip("butter")), ("_missionItemSound", Clip("mission_item")), ("_itemCollectSound", Clip("item")),
             ("_potionCollectSound", Clip("potion")), ("_magCollectSound", Clip("magazine")), ("_hitSound", Clip("hit")), ("_deadSound", Clip("dead")));
+        // NormalGunStat, the magazine-only gun, is no scene's own: `add NormalGun` puts one in the player's
+        // hand, wired to this scene's buttons.
+        prefabs.Remove("NormalGun");
+        Prefab("NormalGun", g =>
+        {
+            Audio(g);
+            GameObject arm = Obj("arm", g);
+            Anim(arm).AddClip("arm_fire", ArmFireLength);
+            Add<NormalGunStat>(g, ("_shotBtn", shot), ("_reloadBtn", reload), ("_playerBullet", bullet), ("_launcherPoint", Obj("LauncherPoint", g, z: 1)),
+                ("skyObj", sky), ("_shootParticle", particle), ("_arm", arm), ("_shotSound", Clip("shot")), ("_reloadSound", Clip("reload")), ("_outOfAmmo", Clip("out_of_ammo")));
+        });
         Add<playerMoves>(sky, ("jumpBtn", jump));
         Add<MaterialSet>(sky, ("_texture", Enumerable.Range(1, 10).Select(i => Picture($"character{i}")).ToArray()));
         Add<miniMap>(Obj("MiniMapCamera", y: 40)).gameObject.AddComponent<Camera>();
