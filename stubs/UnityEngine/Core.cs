@@ -115,16 +115,10 @@ namespace UnityEngine
             bool found = false;
             foreach (Component c in components.ToList())
             {
-                if (c.destroyed || c is Behaviour b && !b.enabled) continue;
-                MethodInfo m = Engine.FindMethod(c.GetType(), methodName, value);
-                if (m == null) continue;
+                if (c.destroyed || c is Behaviour b && !b.enabled || Engine.FindMethod(c.GetType(), methodName, value) == null) continue;
                 found = true;
-                object[] args = m.GetParameters().Length == 0 ? null : new[] { value };
-                object result;
                 // As in Unity, a receiver's exception is logged and the sender goes on.
-                try { result = m.Invoke(c, args); }
-                catch (TargetInvocationException e) { Debug.LogError($"{e.InnerException.GetType().Name} in {c.GetType().Name}.{methodName}: {e.InnerException.Message}"); continue; }
-                if (result is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
+                Engine.Call(c, methodName, value);
             }
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError($"SendMessage {methodName} has no receiver on {name}");
