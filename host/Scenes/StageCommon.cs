@@ -85,7 +85,7 @@ public static partial class Scenes
         Sprite("OnClickRestart", over, "restart_btn");
         Sprite("OnClickMain", over, "main_btn");
         GameObject end = Obj("SurvivalEndPopup", ui, y: -800);
-        Label("Label", end, "Time Up");
+        Label("Label", end, "Survival End");
 
         Add<SkyState>(sky, ("_uiHPsprite", hp), ("_bloodView", blood), ("collectButterLabel", coins), ("_gameOverPanel", over), ("_survivalEndPopup", end),
             ("_weaponObject", guns), ("_bgSound", Enumerable.Range(1, 5).Select(i => Clip($"stage{i}_music")).ToArray()), ("_survivSound", Clip("survival_music")),
