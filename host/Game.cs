@@ -153,10 +153,13 @@ public class Game
 
     void AddPrefab(string[] w)
     {
-        if (!Build.prefabs.TryGetValue(w[1], out GameObject prefab))
-            throw new ArgumentException($"no prefab {w[1]}; known: {string.Join(", ", Build.prefabs.Keys.OrderBy(k => k))}");
+        // The prefabs are the Resources folder "Prefabs", which RSC caches by name and copies from.
+        foreach (var p in Build.prefabs) Resources.assets["Prefabs/" + p.Key] = p.Value;
+        RSC.Load("Prefabs");
         var pos = w.Length >= 5 ? new Vector3(float.Parse(w[2], inv), float.Parse(w[3], inv), float.Parse(w[4], inv)) : Vector3.zero;
-        var go = (GameObject)UnityEngine.Object.Instantiate(prefab, pos, Quaternion.identity);
+        GameObject go;
+        try { go = RSC.Instance(w[1], w[1] + "(Clone)", pos.x, pos.y, pos.z); }
+        catch (KeyNotFoundException) { throw new ArgumentException($"no prefab {w[1]}; known: {string.Join(", ", Build.prefabs.Keys.OrderBy(k => k))}"); }
         Engine.Log($"added {go.name} at {pos}");
         Step();
     }
@@ -174,6 +177,9 @@ public class Game
             {
                 if (c is UILabel l) parts.Add($"label \"{l.text}\"" + (l.alpha < 1 ? $" alpha {l.alpha:F2}" : ""));
                 else if (c is UISprite s) parts.Add($"sprite {s.spriteName}" + (s.fillAmount < 1 ? $" fill {s.fillAmount:F2}" : "") + (s.alpha < 1 ? $" alpha {s.alpha:F2}" : ""));
+                else if (c is AudioSource a && a.clip != null) parts.Add($"audio {a.clip.name}" + (!a.enabled ? " off" : a.isPlaying ? " playing" : ""));
+                else if (c is Renderer r && r.material.mainTexture != null) parts.Add($"texture {r.material.mainTexture.name}");
+                else if (c is MeshFilter m && m.mesh != null) parts.Add($"mesh of {m.mesh.vertices.Length} vertices facing {(m.mesh.normals.Length > 0 ? m.mesh.normals[0] : Vector3.zero)}");
                 else if (c is MonoBehaviour && c.GetType().Assembly == typeof(MenuMgr).Assembly)
                 {
                     var fields = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
@@ -184,7 +190,8 @@ public class Game
                 }
             }
             if (parts.Count == 0 && name == null && go.transform.childCount > 0) continue;
-            sb.AppendLine($"{Path(go)} at {go.transform.position}{(parts.Count > 0 ? ": " + string.Join("; ", parts) : "")}");
+            string turned = go.transform.forward == Vector3.forward ? "" : $" facing {go.transform.forward}";
+            sb.AppendLine($"{Path(go)} at {go.transform.position}{turned}{(parts.Count > 0 ? ": " + string.Join("; ", parts) : "")}");
         }
         if (name == null && RenderSettings.fog) sb.AppendLine($"fog {RenderSettings.fogMode}, density {Format(RenderSettings.fogDensity)}");
         return sb.ToString().TrimEnd();
