@@ -32,10 +32,11 @@ public class Game
         var assemblies = new[] { typeof(MenuMgr).Assembly, typeof(EncryptedPlayerPrefs).Assembly };
         var fields = assemblies.SelectMany(a => a.GetTypes()).Where(t => !t.IsGenericTypeDefinition)
             .SelectMany(t => t.GetFields(flags)).Where(f => !f.IsLiteral && !f.IsInitOnly);
-        if (initialStatics.Count == 0) foreach (FieldInfo f in fields) initialStatics[f] = f.GetValue(null);
-        // A collection the scripts fill (a cache) starts empty again, as a new object.
-        else foreach (var p in initialStatics)
-            p.Key.SetValue(null, p.Value is System.Collections.ICollection c && c.Count == 0 ? Activator.CreateInstance(p.Value.GetType()) : p.Value);
+        // A collection that starts empty (a cache the scripts fill) is made anew, as at launch.
+        if (initialStatics.Count == 0)
+            foreach (FieldInfo f in fields)
+                initialStatics[f] = f.GetValue(null) is System.Collections.ICollection c && c.Count == 0 ? (Func<object>)(() => Activator.CreateInstance(c.GetType())) : f.GetValue(null);
+        else foreach (var p in initialStatics) p.Key.SetValue(null, p.Value is Func<object> make ? make() : p.Value);
     }
 
     public string Start(string level = "0_splashScene")
