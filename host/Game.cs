@@ -122,9 +122,13 @@ public class Game
     }
 
     // A button press: the message goes to the named object, or to every active object that has it.
+    // A scene's button is an object named after its message: while all of them are hidden, it can't
+    // be pressed.
     void Tap(string message, string target)
     {
         if (target != null) Named(target).SendMessage(message, SendMessageOptions.RequireReceiver);
+        else if (Engine.objects.Any(g => g.name == message) && !Engine.objects.Any(g => g.name == message && g.activeInHierarchy))
+            Engine.Log($"the {message} button is hidden");
         else
         {
             var receivers = Engine.objects.Where(g => g.activeInHierarchy && g.GetComponents<Component>().Any(c => Engine.Handles(c, message))).ToList();

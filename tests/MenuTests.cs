@@ -91,6 +91,7 @@ public class MenuTests
         Assert.True(On("LockImg") && On("BuyBtn") && !On("NextBtn"));
         Assert.Equal(Color.grey, Find("UI Root/Character9/Sprite(Character)").GetComponent<UISprite>().color);
         Assert.Equal("DECEPT", Text("Label(CharaName)"));
+        Assert.Contains("the OnClickNext button is hidden", game.Run("tap OnClickNext"));
         for (int i = 0; i < 4; i++) game.Run("tap OnClickRight");
         Assert.Equal(4, CharacterSelectMgr.characterNumber);
         Assert.Equal("HUSKY", Text("Label(CharaName)"));
@@ -134,7 +135,7 @@ public class MenuTests
         var game = new Game();
         EncryptedPlayerPrefs.SetInt("ButterCoin", 100);
         game.Start("1_characterSelectScene");
-        Assert.Contains("nothing here answers OnePack", game.Run("tap OnePack"));
+        Assert.Contains("the OnePack button is hidden", game.Run("tap OnePack"));
         Assert.Contains("billing: init", game.Run("tap OnPurchasePanel"));
         Assert.Contains($"billing: purchase asked for {PurchaseMgr.ANDROID_THREE_PACK}, not paid", game.Run("tap ThreePack"));
         game.Run("wait 1");
@@ -293,6 +294,8 @@ public class MenuTests
         Mission.isEndAniPlay = true;
         game.Start("VideoScene");
         Assert.True(On("AnimationPlane3") && !On("AnimationPlane4"));
+        Assert.Contains("the SkipAnimation button is hidden", game.Run("tap SkipAnimation"));
+        game.Wait(3);
         Assert.Contains("level loaded: 1_stageSelectScene", game.Run("tap SkipAnimation"));
     }
 
@@ -339,8 +342,10 @@ public class MenuTests
         var game = new Game();
         EncryptedPlayerPrefs.SetInt("ButterCoin", 300);
         game.Start("0_startScene");
+        game.Run("tap GameSetting");
         game.Run("tap OnClickSlowBtn");
         game.Run("tap OnClickSlowBtn");
+        game.Run("tap BackBtn");
         game.Run("tap OnClickPlay");
         for (int i = 0; i < 3; i++) game.Run("tap OnClickRight");
         game.Run("tap BuyCharacter");

@@ -130,6 +130,7 @@ public class StageTests
     {
         var game = new Game();
         game.Start("0_startScene");
+        game.Run("tap GameSetting");
         game.Run("tap OnClickFastBtn");
         game = new Game(new Dictionary<string, string>(PlayerPrefs.values));
         Play(game, 2);

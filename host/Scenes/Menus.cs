@@ -54,10 +54,13 @@ public static partial class Scenes
             shades[i] = Sprite("Sprite(Character)", characters[i], "character" + i);
         }
         GameObject buy = Obj("BuyBtn", ui, active: false);
+        Obj("BuyCharacter", buy);
         GameObject popup = Obj("Popup", ui, active: false);
+        GameObject next = Obj("NextBtn", ui);
+        Obj("OnClickNext", next);
         GameObject mgr = Obj("CharacterSelectMgr");
         Audio(mgr);
-        Add<CharacterSelectMgr>(mgr, ("_nextBtn", Obj("NextBtn", ui)), ("_buyBtn", buy), ("_Popup", popup),
+        Add<CharacterSelectMgr>(mgr, ("_nextBtn", next), ("_buyBtn", buy), ("_Popup", popup),
             ("_purchasePanel", MenuPurchasePanel(ui)), ("_notEnoughPanel", Panel("NotEnoughPanel", ui, "Not enough butter")),
             ("characterArr", characters), ("_lockImg", Obj("LockImg", ui, active: false)), ("hiddenCharSprite", shades),
             ("myButter", Label("Label(MyButter)", ui)), ("openPrice", Label("Label(OpenPrice)", buy)),
@@ -85,7 +88,7 @@ public static partial class Scenes
         GameObject black = Obj("BlackBG", ui);
         for (int i = 0; i < 8; i++) views[i] = Obj("GunPanel" + i, black);
         GameObject mode = Obj("ModePanel", ui);
-        foreach (string b in new[] { "StoryBtn", "SurvivalBtn", "MultiBtn" }) Obj(b, mode);
+        foreach (string b in new[] { "OnClickStoryMode", "OnClickServivalMode", "OnClickMultiMode" }) Obj(b, mode);
         GameObject mgr = Obj("EquipMgr");
         Audio(mgr);
         Add<EquipMgr>(mgr, ("_blackBG", black), ("_purchasePanel", MenuPurchasePanel(ui)),
@@ -146,7 +149,9 @@ public static partial class Scenes
     {
         var planes = new GameObject[10];
         for (int i = 0; i < 10; i++) planes[i] = Obj("AnimationPlane" + i);
-        Add<VideoMgr>(Obj("VideoMgr"), ("_animationPlane", planes), ("_skipBtn", Obj("SkipBtn", Obj("UI Root"))));
+        GameObject skip = Obj("SkipBtn", Obj("UI Root"));
+        Obj("SkipAnimation", skip);
+        Add<VideoMgr>(Obj("VideoMgr"), ("_animationPlane", planes), ("_skipBtn", skip));
     }
 
     [Scene("2_loadingScene")]

@@ -42,8 +42,9 @@ public static partial class Scenes
         GameObject black = Obj("BlackBG", ui);
         GameObject start = Obj("StartPopup", ui);
         GameObject setting = Obj("SettingPopup", ui);
-        Sprite("BGSound", setting, "soundon_pad");
-        Sprite("EffectSound", setting, "soundon_pad");
+        Obj("OnOffBgSound", Sprite("BGSound", setting, "soundon_pad").gameObject);
+        Obj("OnOffEffectSound", Sprite("EffectSound", setting, "soundon_pad").gameObject);
+        foreach (string b in new[] { "OnClickSlowBtn", "OnClickFastBtn" }) Obj(b, setting);
         Sprite("Sprite(Sensi_bar)", setting, "sensi_bar");
         GameObject quit = Obj("QuitText", ui, active: false);
         Label("Label", quit, "Press back again to quit");

@@ -112,8 +112,8 @@ public static partial class Scenes
         GameObject menu = Obj("MenuPanel", ui);
         foreach (string b in new[] { "OnClickResume", "OnClickSettings", "OnClickRestart", "OnClickMain", "OnClickSelectScene" }) Sprite(b, menu, b);
         GameObject setting = Obj("SettingPanel", ui);
-        Sprite("BGSound", setting, "soundon_pad");
-        Sprite("EffectSound", setting, "soundon_pad");
+        Obj("OnOffBgSound", Sprite("BGSound", setting, "soundon_pad").gameObject);
+        Obj("OnOffEffectSound", Sprite("EffectSound", setting, "soundon_pad").gameObject);
         Sprite("Sprite(Sensi_bar)", setting, "sensi_bar");
         foreach (string b in new[] { "OnClickSlowBtn", "OnClickFastBtn", "OnClickDone" }) Sprite(b, setting, b);
         GameObject green = Obj("GreenAlert", ui), red = Obj("RedAlert", ui);
