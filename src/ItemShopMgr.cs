@@ -329,13 +329,13 @@ public class ItemShopMgr : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Confirm button of the popup. It runs the purchase, then hides the popup and the dim
-	/// background.
+	/// Confirm button of the popup. It hides the popup and the dim background, then runs the
+	/// purchase, whose not-enough panel dims the background again.
 	/// </summary>
 	void BlankPopupOK(){
 
-		OnBuy ();
 		BlankPopupClose ();
+		OnBuy ();
 
 	}
 

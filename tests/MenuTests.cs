@@ -190,6 +190,7 @@ public class MenuTests
         Assert.True(On("NotEnoughPanel"));
         Assert.Equal(50, Coins());
         Assert.False(EncryptedPlayerPrefs.HasKey("BuyItemNumber7"));
+        Assert.DoesNotContain("level loaded", game.Run("tap OnClickBack"));
         game.Run("tap OnClickCancel");
         game.Run("tap OnPurchasePanel");
         Assert.DoesNotContain("level loaded", game.Run("tap OnClickBack"));
