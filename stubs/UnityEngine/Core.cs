@@ -80,7 +80,6 @@ namespace UnityEngine
         }
 
         public static GameObject FindWithTag(string tag) => Engine.objects.FirstOrDefault(g => !g.destroyed && g.tag == tag && g.activeInHierarchy);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(g => !g.destroyed && g.tag == tag && g.activeInHierarchy).ToArray();
 
         public T GetComponent<T>() where T : Component => (T)components.FirstOrDefault(c => c is T && !c.destroyed);
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
@@ -124,8 +123,6 @@ namespace UnityEngine
                 Debug.LogError($"SendMessage {methodName} has no receiver on {name}");
         }
 
-        public bool CompareTag(string t) => tag == t;
-        public GameObject gameObject => this;
     }
 
     public class Component : Object
@@ -137,18 +134,11 @@ namespace UnityEngine
         public Animation animation => GetComponent<Animation>();
         public AudioSource audio => GetComponent<AudioSource>();
         public GUITexture guiTexture => GetComponent<GUITexture>();
-        public Rigidbody rigidbody => GetComponent<Rigidbody>();
-        public Collider collider => GetComponent<Collider>();
         public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
         public Component GetComponent(string type) => gameObject.GetComponent(type);
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponentInChildren<T>() where T : Component => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() where T : Component => gameObject.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component => gameObject.GetComponentsInChildren<T>(includeInactive);
         public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObject.SendMessage(methodName, value, options);
-        public bool CompareTag(string t) => gameObject.tag == t;
         // Copies the parts of a component that a plain field copy would share with its original.
         internal virtual void AfterClone() { }
     }
@@ -196,7 +186,6 @@ namespace UnityEngine
         }
         public void StopCoroutine(string methodName) { foreach (Coroutine c in routines.Where(r => r.methodName == methodName)) c.done = true; }
         public void StopAllCoroutines() { foreach (Coroutine c in routines) c.done = true; }
-        public static void print(object message) => Debug.Log(message);
     }
 
     public enum Space { World, Self }
@@ -242,8 +231,6 @@ namespace UnityEngine
         }
 
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -254,7 +241,6 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
         public void Translate(Vector3 v) => Translate(v, Space.Self);
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
         public void Translate(Vector3 v, Space space) => position += space == Space.Self ? rotation * v : v;
 
         public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
@@ -265,8 +251,6 @@ namespace UnityEngine
             else rotation = Quaternion.Euler(euler) * rotation;
         }
 
-        public void LookAt(Vector3 target) => rotation = Quaternion.LookRotation(target - position);
-        public void LookAt(Transform target) => LookAt(target.position);
 
         public Transform FindChild(string name)
         {
@@ -277,6 +261,5 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform Find(string name) => FindChild(name);
     }
 }

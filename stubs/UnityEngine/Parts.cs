@@ -11,16 +11,13 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1;
-        public bool loop;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; Engine.Log($"music {clip?.name ?? "none"} plays on {gameObject.name}"); }
         public void Stop() => isPlaying = false;
         public void PlayOneShot(AudioClip c) => Engine.Log($"sound {c?.name ?? "none"}");
-        public void PlayOneShot(AudioClip c, float volumeScale) => PlayOneShot(c);
     }
 
     public enum QueueMode { CompleteOthers, PlayNow }
-    public enum PlayMode { StopSameLayer, StopAll }
     public enum WrapMode { Default, Once, Loop, PingPong, ClampForever }
 
     public class AnimationState
@@ -52,17 +49,13 @@ namespace UnityEngine
 
         float Duration(AnimationState s) => s.wrapMode == WrapMode.Loop || wrapMode == WrapMode.Loop ? float.MaxValue : s.length / (s.speed == 0 ? 1 : s.speed);
 
-        public bool Play() => states.Count > 0 && Play(states.Keys.First());
         public bool Play(string clip)
         {
             foreach (AnimationState other in states.Values) if (other.layer == this[clip].layer) other.endsAt = -1;
             this[clip].endsAt = Time.time + Duration(this[clip]);
             return true;
         }
-        public bool Play(string clip, PlayMode mode) => Play(clip);
         public void CrossFade(string clip) => Play(clip);
-        public void CrossFade(string clip, float fade) => Play(clip);
-        public void CrossFade(string clip, float fade, PlayMode mode) => Play(clip);
         public AnimationState PlayQueued(string clip) => PlayQueued(clip, QueueMode.CompleteOthers);
         public AnimationState PlayQueued(string clip, QueueMode mode)
         {
@@ -87,21 +80,14 @@ namespace UnityEngine
     public class BoxCollider : Collider { }
     public class SphereCollider : Collider { public float radius = 0.5f; }
 
-    public enum CollisionFlags { None }
 
     public class CharacterController : Collider
     {
-        public CollisionFlags Move(Vector3 motion) { transform.position += motion; return CollisionFlags.None; }
-        public bool SimpleMove(Vector3 speed) { transform.position += speed * Time.deltaTime; return true; }
-        public bool isGrounded => true;
     }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public bool useGravity = true;
-        public bool isKinematic;
-        public void AddForce(Vector3 force) => velocity += force;
     }
 
     public class Collision
@@ -109,19 +95,9 @@ namespace UnityEngine
         public GameObject gameObject { get; }
         public Collision(GameObject other) { gameObject = other; }
         public Transform transform => gameObject.transform;
-        public Collider collider => gameObject.GetComponent<Collider>();
-        public Rigidbody rigidbody => gameObject.GetComponent<Rigidbody>();
     }
 
-    public class NavMeshAgent : Behaviour
-    {
-        public float speed = 3.5f;
-        public float stoppingDistance;
-        public Vector3 destination;
-        public void SetDestination(Vector3 target) => destination = target;
-        public void Stop() { }
-        public void Resume() { }
-    }
+    public class NavMeshAgent : Behaviour { }
 
     public class Texture : Object
     {
@@ -151,7 +127,6 @@ namespace UnityEngine
         public bool enabled = true;
         Material mat;
         public Material material { get => mat ??= new Material((Shader)null); set => mat = value; }
-        public Material sharedMaterial { get => material; set => material = value; }
         internal override void AfterClone() { if (mat != null) mat = new Material(mat); }
     }
     public class MeshRenderer : Renderer { }
@@ -182,34 +157,25 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh mesh;
-        public Mesh sharedMesh { get => mesh; set => mesh = value; }
     }
 
     public class GUITexture : Behaviour
     {
         public Texture texture;
         public Rect pixelInset;
-        public Color color = Color.grey;
         public bool HitTest(Vector3 screenPosition) => pixelInset.Contains(screenPosition);
     }
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60;
-        public static Camera main => Engine.objects.Where(g => g.tag == "MainCamera" && g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
     }
 
-    public class Light : Behaviour { }
 
-    public class ParticleSystem : Component
-    {
-        public void Play() { }
-        public void Stop() { }
-    }
+    public class ParticleSystem : Component { }
 
     public class Font : Object { }
 
-    public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
+    public enum AndroidActivityIndicatorStyle { Small }
 
     public static class Handheld
     {

@@ -27,7 +27,7 @@ namespace UnityEngine
         public TouchPhase phase;
     }
 
-    public enum KeyCode { None, Escape, Space, Return, Menu }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {
@@ -58,7 +58,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.Log($"log: {message}");
-        public static void LogWarning(object message) => Engine.Log($"warning: {message}");
         public static void LogError(object message) => Engine.Log($"error: {message}");
     }
 
@@ -68,17 +67,12 @@ namespace UnityEngine
         public static readonly SortedDictionary<string, string> values = new SortedDictionary<string, string>();
         static readonly CultureInfo inv = CultureInfo.InvariantCulture;
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
-        public static void DeleteAll() => values.Clear();
-        public static void Save() { }
         public static void SetString(string key, string value) => values[key] = value;
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string def) => values.TryGetValue(key, out string v) ? v : def;
         public static void SetInt(string key, int value) => values[key] = value.ToString(inv);
-        public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int def) => values.TryGetValue(key, out string v) && int.TryParse(v, NumberStyles.Integer, inv, out int i) ? i : def;
         public static void SetFloat(string key, float value) => values[key] = value.ToString("R", inv);
-        public static float GetFloat(string key) => GetFloat(key, 0);
         public static float GetFloat(string key, float def) => values.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, inv, out float f) ? f : def;
     }
 
@@ -88,7 +82,6 @@ namespace UnityEngine
         public static int seed { set => rng = new System.Random(value); }
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-        public static float value => (float)rng.NextDouble();
     }
 
     public static class Resources
@@ -99,22 +92,17 @@ namespace UnityEngine
         public static Object[] LoadAll(string path) => assets.Where(p => p.Key.StartsWith(path + "/")).Select(p => p.Value).ToArray();
     }
 
-    public class GUIStyleState { public Color textColor = Color.white; }
 
     public class GUIStyle
     {
         public int fontSize;
         public Font font;
-        public GUIStyleState normal = new GUIStyleState();
     }
 
     public static class GUI
     {
-        public static Color color = Color.white;
         public static void Box(Rect position, string text) => Engine.Log($"box: {text}");
         public static void Box(Rect position, string text, GUIStyle style) => Box(position, text);
-        public static void Label(Rect position, string text) => Engine.Log($"label: {text}");
-        public static void Label(Rect position, string text, GUIStyle style) => Label(position, text);
     }
 
     public enum FogMode { Linear = 1, Exponential, ExponentialSquared }
