@@ -30,24 +30,25 @@ public static class Build
     // Sets an inspector field, public or private, as the scene file would.
     public static void Set(object target, string field, object value)
     {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, Convert(value, f.FieldType)); return; }
-            PropertyInfo p = t.GetProperty(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (p != null && p.CanWrite) { p.SetValue(target, Convert(value, p.PropertyType)); return; }
-        }
-        throw new ArgumentException($"{target.GetType().Name} has no field {field}");
+        MemberInfo m = Member(target, field);
+        if (m is FieldInfo f) f.SetValue(target, Convert(value, f.FieldType));
+        else ((PropertyInfo)m).SetValue(target, Convert(value, ((PropertyInfo)m).PropertyType));
     }
 
     public static object Get(object target, string field)
     {
+        MemberInfo m = Member(target, field);
+        return m is FieldInfo f ? f.GetValue(target) : ((PropertyInfo)m).GetValue(target);
+    }
+
+    // The field (or else the property) of that name, in the target's class or a base class.
+    static MemberInfo Member(object target, string field)
+    {
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         for (Type t = target.GetType(); t != null; t = t.BaseType)
         {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) return f.GetValue(target);
-            PropertyInfo p = t.GetProperty(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (p != null) return p.GetValue(target);
+            MemberInfo m = (MemberInfo)t.GetField(field, flags | BindingFlags.Static) ?? t.GetProperty(field, flags);
+            if (m != null) return m;
         }
         throw new ArgumentException($"{target.GetType().Name} has no field {field}");
     }
