@@ -274,7 +274,7 @@ namespace UnityEngine
                 if (cc is MonoBehaviour mb)
                 {
                     mb.awoken = mb.started = false;
-                    typeof(MonoBehaviour).GetField("routines", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(mb, new List<Coroutine>());
+                    mb.routines = new List<Coroutine>();
                 }
                 copy.components.Add(cc);
                 map[c] = cc;
