@@ -234,6 +234,7 @@ public class MenuTests
         Assert.Equal(44, EncryptedPlayerPrefs.GetInt("BuyItemNumber5"));
         Assert.Equal(0, EquipMgr.equipNumber);
         Assert.False(On("Item5") || On("SellPopup") || On("UI Root/BlackBG"));
+        Assert.Contains("the GoldGoodGunView button is hidden", game.Run("tap GoldGoodGunView"));
 
         game.Run("tap NormalGunView");
         game.Run("tap OnClickSell");

@@ -11,6 +11,8 @@ public static partial class Scenes
     static readonly int[] GunSellingPrices = { 25, 45, 75, 90, 200, 235, 300, 400 };
     // The owned-gun pads both gun screens find by name, in gun order.
     static readonly string[] GunPads = { "nPanel", "gPanel", "GtPanel", "uPanel", "G_nPanel", "G_gPanel", "G_GtPanel", "G_uPanel" };
+    // The equipment screen's view buttons, one on each gun's pad, in gun order.
+    static readonly string[] GunViews = { "NormalGunView", "GoodGunView", "GreatGunView", "UltraGunView", "GoldNormalGunView", "GoldGoodGunView", "GoldGreatGunView", "GoldUltraGunView" };
     const float StageCellWidth = 260;
 
     // The saved coin balance; made before the managers so it is loaded before they read it.
@@ -38,6 +40,15 @@ public static partial class Scenes
         GameObject panel = Obj(name, parent, active: false);
         Label("Label", panel, text);
         return panel;
+    }
+
+    // A confirmation popup with its OK and close buttons, hidden while it is.
+    static GameObject ConfirmPopup(string name, GameObject parent, string text)
+    {
+        GameObject popup = Panel(name, parent, text);
+        Obj("BlankPopupOK", popup);
+        Obj("BlankPopupClose", popup);
+        return popup;
     }
 
     [Scene("1_characterSelectScene")]
@@ -82,11 +93,17 @@ public static partial class Scenes
         {
             owned[i] = Obj("Item" + i, ui);
             Sprite($"Sprite({GunPads[i]})", owned[i], "itempanel1_pad");
+            Obj(GunViews[i], owned[i]);
         }
         var models = new GameObject[10];
         for (int i = 0; i < 10; i++) models[i] = Obj("Model" + i, ui);
         GameObject black = Obj("BlackBG", ui);
-        for (int i = 0; i < 8; i++) views[i] = Obj("GunPanel" + i, black);
+        for (int i = 0; i < 8; i++)
+        {
+            views[i] = Obj("GunPanel" + i, black);
+            Obj("OnClickSell", views[i]);
+            Obj("EquipItemButton", views[i]);
+        }
         GameObject mode = Obj("ModePanel", ui);
         foreach (string b in new[] { "OnClickStoryMode", "OnClickServivalMode", "OnClickMultiMode" }) Obj(b, mode);
         GameObject mgr = Obj("EquipMgr");
@@ -96,7 +113,7 @@ public static partial class Scenes
             ("_notSellMsg", Panel("NotSellMsg", ui, "The first gun cannot be sold")), ("_modePanel", mode),
             ("_gunPanel", views), ("_myItemList", owned), ("_myCharacter", models), ("_sellingPrice", GunSellingPrices),
             ("_errorSound", Clip("error")), ("_sellSound", Clip("sell")), ("_equipSound", Clip("equip")),
-            ("_blankPopup", Panel("SellPopup", ui, "Sell this gun?")),
+            ("_blankPopup", ConfirmPopup("SellPopup", ui, "Sell this gun?")),
             ("gunNameLabel", Label("Label(GunName)", black)), ("gunPriceLabel", Label("Label(GunPrice)", black)));
     }
 
@@ -119,7 +136,7 @@ public static partial class Scenes
             ("_notEnoughPanel", Panel("NotEnoughPanel", ui, "Not enough butter")), ("_purchasePanel", MenuPurchasePanel(ui)),
             ("_blackBG", Obj("BlackBG", ui, active: false)), ("_alreadyPurchase", Panel("AlreadyPurchase", ui, "You already have this gun")),
             ("_gunState", guns), ("_errorSound", Clip("error")), ("_buySound", Clip("buy")), ("_noButterSound", Clip("no_butter")),
-            ("_blankPopup", Panel("BuyPopup", ui, "Buy this gun?")));
+            ("_blankPopup", ConfirmPopup("BuyPopup", ui, "Buy this gun?")));
     }
 
     [Scene("1_stageSelectScene")]
