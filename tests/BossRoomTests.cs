@@ -26,6 +26,7 @@ public class BossRoomTests
         Play(game, 3);
         var nav = Find("SKY3").GetComponent<NavMeshAgent>();
         var mission = Find("__Mission").GetComponent<Mission>();
+        Assert.Contains("the SkipAnimation button is hidden", game.Run("tap SkipAnimation"));
         game.Run("enter SKY3 PortalBossRoom");
         Assert.False(nav.enabled);
         game.Wait(1.1f);

@@ -28,6 +28,7 @@ public static partial class Scenes
         Label("Label(Cutscene)", ani, "The boss wakes in its den...");
         GameObject skip = Sprite("SkipBtn", ani, "skip_btn").gameObject;
         Label("Label", skip, "Skip");
+        Obj("SkipAnimation", skip);
         GameObject portal = Obj("PortalBossRoom", x: 25, y: 1, z: 25);
         portal.AddComponent<SphereCollider>().isTrigger = true;
         portal.AddComponent<MeshRenderer>();
