@@ -122,12 +122,12 @@ public class Game
     }
 
     // A button press: the message goes to the named object, or to every active object that has it.
-    // A scene's button is an object named after its message: while all of them are hidden, it can't
-    // be pressed.
+    // A scene's button is an object named after its message: while all of them are hidden or lie off
+    // the screen (on a panel parked outside it), it can't be pressed.
     void Tap(string message, string target)
     {
         if (target != null) Named(target).SendMessage(message, SendMessageOptions.RequireReceiver);
-        else if (Engine.objects.Any(g => g.name == message) && !Engine.objects.Any(g => g.name == message && g.activeInHierarchy))
+        else if (Engine.objects.Any(g => g.name == message) && !Engine.objects.Any(g => g.name == message && Pressable(g)))
             Engine.Log($"the {message} button is hidden");
         else
         {
@@ -137,6 +137,10 @@ public class Game
         }
         Step();
     }
+
+    // Shown, and within the screen: the UI's origin is the screen's centre.
+    static bool Pressable(GameObject g) =>
+        g.activeInHierarchy && Math.Abs(g.transform.position.x) <= Screen.width / 2f && Math.Abs(g.transform.position.y) <= Screen.height / 2f;
 
     void Contact(string a, string b, string message)
     {

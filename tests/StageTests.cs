@@ -114,6 +114,7 @@ public class StageTests
         Sky.DamageCalulate(42);
         Assert.Equal(60, Sky.skyHP); // grade B between 31 and 79 HP: two stars, two chimes
 
+        Assert.Contains("the OnClickNextChapter button is hidden", game.Run("tap OnClickNextChapter"));
         string log = game.Run("enter SKY3 ClearPortal") + game.Run("wait 4");
         Assert.Contains("sound clear", log);
         Assert.Contains("sound grade (x2)", log);
@@ -123,6 +124,8 @@ public class StageTests
         Assert.Equal(2, EncryptedPlayerPrefs.GetInt("CurrentStage2"));
         Assert.Equal(ButterCoin.Instance().butter, EncryptedPlayerPrefs.GetInt("ButterCoin"));
         Assert.True(ButterCoin.Instance().butter > 0);
+        Assert.Contains("level loaded: VideoScene", game.Run("tap OnClickNextChapter"));
+        Assert.Equal(2, LevelSelectMgr.selectStage);
     }
 
     [Fact]
@@ -171,6 +174,7 @@ public class StageTests
         Assert.DoesNotContain("2_survivalMode", game.Run("tap OnClickSurvivRestart"));
 
         // The ways out, each from a fresh stage: restart asks first; main goes to the splash unpaused.
+        game.Run("tap OnClickPause");
         game.Run("tap OnClickRestart");
         Assert.Contains("2_loadingScene", game.Run("tap OnClickRestartYes"));
         Play(game, 2);
@@ -178,9 +182,6 @@ public class StageTests
         game.Run("tap OnClickMain");
         Assert.Contains("level loaded: 0_splashScene", game.Run("tap OnClickMainYes"));
         Assert.Equal(1, Time.timeScale);
-        Play(game, 2);
-        Assert.Contains("VideoScene", game.Run("tap OnClickNextChapter"));
-        Assert.Equal(3, LevelSelectMgr.selectStage);
     }
 
     [Fact]

@@ -100,6 +100,7 @@ public class SurvivalTests
         Assert.InRange(Timer.timeLeft, left + 55, left + 56);
         Assert.Equal(15, EncryptedPlayerPrefs.GetInt("BestTotalKill"));
 
+        game.Run("tap OnClickPause");
         Assert.Contains("level loaded: 2_survivalMode", game.Run("tap OnClickSurvivRestart"));
         game.Wait(5.1f);
         Kill(game, 5);
