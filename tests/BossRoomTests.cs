@@ -111,6 +111,9 @@ public class BossRoomTests
         game.Run("hit bossRoomEnemy(Clone) #playerBullet");
         Assert.False(boss.isLive);
         Assert.False(boss.GetComponent<CapsuleCollider>().enabled);
+        hp = sky.skyHP;
+        game.Run("hit bossRoomEnemy(Clone) SKY3");   // a switched-off collider makes no contact
+        Assert.Equal(hp, sky.skyHP);
         game.Wait(2.9f);
         Assert.NotNull(Find("bossRoomEnemy(Clone)"));
         game.Wait(0.2f);

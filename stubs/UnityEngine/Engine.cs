@@ -136,11 +136,16 @@ namespace UnityEngine
             return result;
         }
 
-        // Sends a message to every behaviour of an object, as a collision or trigger does.
+        // Sends a message to every behaviour of an object, as a collision or trigger does; there is no
+        // contact where either side's colliders are all switched off.
         public static void Notify(GameObject go, string message, object arg)
         {
+            GameObject other = arg is Collision hit ? hit.gameObject : (arg as Component)?.gameObject;
+            if (CollidersOff(go) || other != null && CollidersOff(other)) return;
             foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToList()) if (Runs(b)) Call(b, message, arg);
         }
+
+        static bool CollidersOff(GameObject go) => go.components.OfType<Collider>().Any() && go.components.OfType<Collider>().All(c => !c.enabled);
 
         static void Awake(GameObject go, bool children)
         {
