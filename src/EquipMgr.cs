@@ -151,8 +151,12 @@ public class EquipMgr : MonoBehaviour
 		// my butter		
 		myButter.text = ButterCoin.Instance().ShowCash();
 
-		// Index 0 is not handled here, so the labels keep whatever text they last showed when
-		// panel 0 is selected.
+		if(_selectItem == _gunPanel[0])
+		{
+			gunNameLabel.text = "MP5";
+			gunPriceLabel.text = _sellingPrice[0].ToString();
+		}
+		
 		if(_selectItem == _gunPanel[1])
 		{
 			gunNameLabel.text = "UMP";

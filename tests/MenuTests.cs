@@ -237,6 +237,7 @@ public class MenuTests
         Assert.Contains("the GoldGoodGunView button is hidden", game.Run("tap GoldGoodGunView"));
 
         game.Run("tap NormalGunView");
+        Assert.Equal(("MP5", "25"), (Text("Label(GunName)"), Text("Label(GunPrice)")));
         game.Run("tap OnClickSell");
         game.Run("tap BlankPopupOK");
         Assert.True(On("NotSellMsg") && On("Item0"));
