@@ -19,6 +19,7 @@ public class MenuTests
         var game = new Game();
         string log = game.Start("0_startScene");
         Assert.Contains("screen set to 1024x768", log);
+        Assert.Contains("music menu_music plays on Camera", log);
         Assert.Matches(@"box: \d{4}-\d\d-\d\d \d\d:\d\d", log);
         Assert.False(On("SettingPopup"));
         game.Run("tap GameSetting");
@@ -30,7 +31,7 @@ public class MenuTests
         Assert.Equal("soundoff_pad", SpriteOf("BGSound"));
         Assert.Equal("soundoff_pad", SpriteOf("EffectSound"));
         Assert.False(Find("Camera").GetComponent<AudioSource>().enabled);
-        game.Run("tap OnOffBgSound");
+        Assert.Contains("music menu_music plays on Camera", game.Run("tap OnOffBgSound"));
         Assert.Equal("soundon_pad", SpriteOf("BGSound"));
         Assert.True(Find("Camera").GetComponent<AudioSource>().enabled);
 

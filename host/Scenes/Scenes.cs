@@ -37,7 +37,7 @@ public static partial class Scenes
     static void Start()
     {
         GameObject camera = Obj("Camera", tag: "MainCamera");
-        Audio(camera, "menu_music");
+        Audio(camera, "menu_music").playOnAwake = true;
         GameObject ui = Obj("UI Root");
         GameObject black = Obj("BlackBG", ui);
         GameObject start = Obj("StartPopup", ui);

@@ -155,6 +155,7 @@ namespace UnityEngine
                 b.awoken = true;
                 Call(b, "Awake");
             }
+            foreach (AudioSource a in go.components.OfType<AudioSource>()) if (a.playOnAwake && a.enabled && go.activeInHierarchy) a.Play();
             if (children) foreach (Transform t in go.transform.children.ToList()) Awake(t.gameObject, true);
         }
 
@@ -165,6 +166,7 @@ namespace UnityEngine
                 b.awoken = true;
                 Call(b, "Awake");
             }
+            else if (!loading && c is AudioSource a && a.playOnAwake && c.gameObject.inScene) a.Play();
         }
 
         internal static void Activated(GameObject go) { if (!loading && go.inScene) Awake(go, true); }

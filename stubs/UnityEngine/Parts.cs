@@ -11,6 +11,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1;
+        // Set by a scene whose source plays on load: it starts when it wakes and when switched back on.
+        public bool playOnAwake;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; Engine.Log($"music {clip?.name ?? "none"} plays on {gameObject.name}"); }
         public void Stop() => isPlaying = false;
