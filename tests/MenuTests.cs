@@ -161,6 +161,7 @@ public class MenuTests
         var game = new Game();
         EncryptedPlayerPrefs.SetInt("ButterCoin", 200);
         game.Start("1_itemShopScene");
+        Assert.Contains("audio shop_music playing", game.Run("show Camera"));
         Assert.Equal("MP5", Text("Label(GunName)"));
         Assert.Equal("50", Text("Label(GunPrice)"));
         Assert.Equal("itempanel2_pad", SpriteOf("Sprite(nPanel)"));
@@ -199,6 +200,10 @@ public class MenuTests
         Assert.Contains("level loaded: 1_equipScene", game.Run("tap OnClickBack"));
         game.Run("wait 0.02");
         Assert.True(On("Item2") && !On("Item1"));
+
+        game.Start("0_startScene");
+        foreach (string tap in new[] { "GameSetting", "OnOffBgSound", "BackBtn", "OnClickShop" }) game.Run("tap " + tap);
+        Assert.Contains("audio shop_music off", game.Run("show Camera"));
     }
 
     [Fact]

@@ -120,7 +120,7 @@ public static partial class Scenes
     [Scene("1_itemShopScene")]
     static void ItemShop()
     {
-        Audio(Obj("Camera", tag: "MainCamera"), "shop_music");
+        Audio(Obj("Camera", tag: "MainCamera"), "shop_music").playOnAwake = true;
         MenuCoins();
         GameObject ui = Obj("UI Root");
         var guns = new GameObject[8];
