@@ -11,6 +11,7 @@ public class CameraRotate : MonoBehaviour {
 	Vector3 theTouch;
 	Vector3 origin;
 	Vector3 diff;
+	int fingerId = -1;
 
 	void Start () {
 	
@@ -26,7 +27,7 @@ public class CameraRotate : MonoBehaviour {
 	void Update () {
 	
 		// Rotation keeps going each frame in proportion to the last drag offset, until the touch
-		// ends.
+		// that began it ends or is cancelled, on either half.
 		transform.Rotate(Vector3.right * speed * Time.deltaTime *diff.y*0.5f);   
 		if(Input.touchCount > 0)
 	    {
@@ -35,10 +36,15 @@ public class CameraRotate : MonoBehaviour {
 	            touchPos = Input.GetTouch(i).position;
 	            	theTouch.x = touchPos.x;
 					theTouch.y = touchPos.y;
+				if(Input.GetTouch(i).fingerId == fingerId && (Input.GetTouch(i).phase == TouchPhase.Ended || Input.GetTouch(i).phase == TouchPhase.Canceled))
+				{
+					diff.y = 0;
+				}
 				if(touchPos.x > _halfWidth){
 					if(Input.GetTouch(i).phase == TouchPhase.Began)
 	                {
 						origin.y = theTouch.y;
+						fingerId = Input.GetTouch(i).fingerId;
 
 	                }
 	                else if(Input.GetTouch(i).phase == TouchPhase.Moved)

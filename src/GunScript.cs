@@ -46,7 +46,7 @@ public class GunScript : MonoBehaviour {
 	public static int gunsMaxBullet;
 	public int maxBullet;
 	/// <summary>
-	/// Reserve cap for this gun. FixedUpdate pulls maxBullet back down to it.
+	/// Reserve cap for this gun. Update pulls maxBullet back down to it.
 	/// </summary>
 	public int staticMaxBullet;
 
@@ -186,20 +186,17 @@ public class GunScript : MonoBehaviour {
 		shotDelay = shotDelayTime;
 	}
 	
-	void FixedUpdate () {
+	void Update () {
 		// Firing and reloading both stop whenever timeScale is anything but 1, such as a pause at
 		// 0.
 		if (Time.timeScale == 1)
 		{
-			// Read inside FixedUpdate, deltaTime is the fixed step, so the countdown runs per
-			// physics step.
+			// Runs per rendered frame, so a touch's first frame is always seen; only firing
+			// waits for the delay.
 			shotDelay -= Time.deltaTime;
 			
 			// 총 발사 중일 때
-			if (shotDelay < 0)
-			{
-				TouchButtons();
-			}
+			TouchButtons();
 		}
 
 		if (maxBullet >= staticMaxBullet)
@@ -215,7 +212,7 @@ public class GunScript : MonoBehaviour {
 			for (int i = 0; i < Input.touchCount; i++ ) 
 			{
 				// 발사 버튼을 눌렀을 때
-				if ( _shotBtn.HitTest(Input.GetTouch(i).position) && currentBulletNum > 0)
+				if ( shotDelay < 0 && _shotBtn.HitTest(Input.GetTouch(i).position) && currentBulletNum > 0)
 				{
 					// Holding the fire button keeps firing, once per shotDelayTime: 0.20 s allows
 					// up to 5 shots a second.

@@ -14,6 +14,8 @@ public class playerMoves : MonoBehaviour {
     private Vector2 theTouch_r;
     private Vector2 origin_r;
     private Vector2 diff_r;
+    private int moveFinger = -1;
+    private int turnFinger = -1;
     private float speed = 1.6f;
     public GUITexture jumpBtn;
     private CharacterController characterController;
@@ -97,11 +99,27 @@ public class playerMoves : MonoBehaviour {
                 this.theTouch_r.x = this.touchPos_r.x;
                 this.theTouch_r.y = this.touchPos_r.y;
 
+                // A drag ends with the finger that began it, on whichever half it lifts or is
+                // cancelled.
+                if(Input.GetTouch(i).phase == TouchPhase.Ended || Input.GetTouch(i).phase == TouchPhase.Canceled)
+                {
+                    if(Input.GetTouch(i).fingerId == this.moveFinger)
+                    {
+                        diff_l.x = 0;
+                        diff_l.y = 0;
+                    }
+                    if(Input.GetTouch(i).fingerId == this.turnFinger)
+                    {
+                        diff_r.x = 0;
+                    }
+                }
+
                 if (this.touchPos_l.x < this._halfWidth)
                 {
                     if(Input.GetTouch(i).phase == TouchPhase.Began)
                     {
                         origin_l = theTouch_l;
+                        moveFinger = Input.GetTouch(i).fingerId;
                     }
                     else if(Input.GetTouch(i).phase == TouchPhase.Moved)
                     {
@@ -126,6 +144,7 @@ public class playerMoves : MonoBehaviour {
                     if(Input.GetTouch(i).phase == TouchPhase.Began)
                     {
                         origin_r = theTouch_r;
+                        turnFinger = Input.GetTouch(i).fingerId;
                     }
                     else if(Input.GetTouch(i).phase == TouchPhase.Moved)
                     {

@@ -18,7 +18,7 @@ public class StageTests
     }
 
     static string Shoot(Game game) => game.Run("touch 1 900 100") + game.Run("release 1");
-    static string Reload(Game game) { game.Wait(0.3f); return game.Run("touch 2 930 280") + game.Run("release 2"); }
+    static string Reload(Game game) => game.Run("touch 2 930 280") + game.Run("release 2");
     static string Text(string name) => GameObject.Find(name).GetComponent<UILabel>().text;
     static bool Shown(string name) => GameObject.Find(name) != null;
     static Mission Mission => GameObject.Find("__Mission").GetComponent<Mission>();
@@ -45,6 +45,18 @@ public class StageTests
         game.Wait(0.5f);
         game.Run("release 0");
         Assert.True(Math.Abs(sky.transform.forward.x) > 0.5f);
+        // Drags that lift on the other half end too: a walk that lifts on the right, a tilt on the left.
+        Transform cam = GameObject.Find("SkyCamera").transform;
+        foreach (var (x, lift) in new[] { (200, 600), (800, 300) })
+        {
+            game.Run($"touch 0 {x} 200");
+            game.Run($"drag 0 {x} 300");
+            game.Run($"drag 0 {lift} 300");
+            game.Run("release 0");
+            var (at, tilt) = (sky.transform.position, cam.localRotation);
+            game.Wait(0.2f);
+            Assert.Equal((at, tilt), (sky.transform.position, cam.localRotation));
+        }
 
         Assert.Contains("sound shot", Shoot(game));
         Assert.Equal("29", Text("Label(CurrentBullet)"));
