@@ -41,7 +41,8 @@ public class normalEnemy : MonoBehaviour {
 	
 	void Update () {
 	
-		if(isLive == true)
+		// Frozen whenever timeScale is not exactly 1, so a pause stops its attacks too.
+		if(isLive == true && Time.timeScale == 1.0f)
 		{
 			TargetAttack();
 		}

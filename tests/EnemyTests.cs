@@ -226,6 +226,10 @@ public class EnemyTests
         game.Wait(2);
         Assert.Equal(90, player.currentHealth);
         Assert.Contains("box: 90/100", game.Run("wait 0.1"));
+        game.Run("tap OnClickPause");
+        game.Wait(2);
+        Assert.Equal(90, player.currentHealth);
+        game.Run("tap OnClickResume");
         Shoot(game, "normalEnemy(Clone)", 3);
         Shoot(game, "EnemyScript(Clone)", 3);
         Assert.Equal((10, 10), (Find("normalEnemy(Clone)").GetComponent<normalEnemy>().enemyHp, Find("EnemyScript(Clone)").GetComponent<EnemyScript>().enemyHp));
