@@ -6,17 +6,17 @@ public class Sound : MonoBehaviour
 
     private AudioSource audio;
 
-    private AudioClip _audioClip;
+    public AudioClip _audioClip;
 
     public static Sound Instance
     {
         get
         {
-            // The instance is loaded lazily from the "Sound" prefab in Resources the first time it
-            // is requested.
+            // The instance is a copy of the "Sound" prefab in Resources, made the first time it is
+            // requested.
             if (instance == null)
             {
-                GameObject go = (GameObject)Resources.Load("Sound");
+                GameObject go = (GameObject)Instantiate(Resources.Load("Sound"));
                 instance = go.GetComponent<Sound>();
             }
             

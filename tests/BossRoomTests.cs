@@ -177,7 +177,7 @@ public class BossRoomTests
         Assert.Same(sound, Sound.Instance);
         Assert.NotNull(sound.GetComponent<AudioSource>());
         sound.PlayEffect();
-        Assert.DoesNotContain("sound", game.Run("wait 0.02"));
+        Assert.Contains("sound effect", game.Run("wait 0.02"));
     }
 
     [Fact]

@@ -117,7 +117,7 @@ public static partial class Scenes
         RoomEffect("FireEffect");
         RoomEffect("Smoke");
         RoomEffect("Spark");
-        Resources.assets["Sound"] = Prefab("Sound", go => { Audio(go); go.AddComponent<Sound>(); });
+        Resources.assets["Sound"] = Prefab("Sound", go => { Audio(go); Add<Sound>(go, ("_audioClip", Clip("effect"))); });
         // The practice player, as the enemies' part makes it: the copy holds an object named
         // `Player`, which normalEnemy and EnemyScript find.
         Prefab("Player", go =>
