@@ -57,7 +57,7 @@ public class ItemShopMgr : MonoBehaviour {
 	/// Slots 0 to 7 are read throughout, so the inspector-assigned array must hold eight entries in
 	/// WEAPONSELECT order.
 	/// </summary>
-	public GameObject[]	 _gunState = new GameObject[7];
+	public GameObject[]	 _gunState = new GameObject[8];
 
 	public  GameObject	_selectItem;
 

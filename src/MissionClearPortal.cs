@@ -28,7 +28,7 @@ public class MissionClearPortal : MonoBehaviour
 
 	void OnTriggerEnter(Collider col)
 	{
-		// Every Player entry starts another clear, so MissionClear can run more than once.
+		// Every Player entry starts a clear, but only the first to end its wait runs MissionClear.
 		if(col.transform.tag == "Player")
 		{
 			StartCoroutine(ChapterClear());
@@ -38,6 +38,8 @@ public class MissionClearPortal : MonoBehaviour
 	IEnumerator ChapterClear()
 	{
 		yield return new WaitForSeconds(1f);
+		if(mission.isMissionClear)
+			yield break;
 		if(MenuMgr.isEffectSound)
 			audio.PlayOneShot(_clearSound);
 

@@ -29,6 +29,7 @@ public class QuitScript : MonoBehaviour
 		TweenAlpha.Begin(_quit, 0.8f, 1);
 		yield return new WaitForSeconds(3f);
 		TweenAlpha.Begin(_quit, 1f, 0);
+		yield return new WaitForSeconds(1f);
 		_quit.SetActive(false);
 	}
 }

@@ -152,7 +152,7 @@ public class SkyState : MonoBehaviour
         {
             // With music off, the clip is still assigned but the source is disabled, so nothing
             // plays.
-            for (int i = 0; i < this._bgSound.Length; i++)
+            for (int i = 1; i <= this._bgSound.Length; i++)
             {
                 if ((EquipMgr.isStoryMode == true) && (LevelSelectMgr.selectStage == i))
                 {
@@ -523,7 +523,7 @@ public class SkyState : MonoBehaviour
 
 	public void DamageCalulate(int hitDamage)
 	{
-		this.skyHP = this.skyHP - (hitDamage - this.defence);
+		this.skyHP = this.skyHP - Mathf.Max(0, hitDamage - this.defence);
         NGUITools.SetActive (this._bloodView, true);
 		StartCoroutine (bloodTween ());
 	}

@@ -64,7 +64,11 @@ public class TriggerWave : MonoBehaviour {
 		{
 			Destroy(_bossPortal);
 
-			mission.isTimeStop = true;
+			// Only the first entry pauses the mission timer; the opening sequence resumes it.
+			if(triggerEnter == 0)
+			{
+				mission.isTimeStop = true;
+			}
 			skyNav.enabled = true;
 			
 			if( MenuMgr.isBgSound )
@@ -76,7 +80,7 @@ public class TriggerWave : MonoBehaviour {
 			}
 			
 			// Only the first entry starts the sequence, so only one wave loop runs. Later entries
-			// still restart the music and pause the mission timer.
+			// still restart the music.
 			triggerEnter++;
 
 			if(triggerEnter == 1)

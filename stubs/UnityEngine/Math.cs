@@ -144,5 +144,6 @@ namespace UnityEngine
     {
         public const float Deg2Rad = (float)(Math.PI / 180);
         public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
+        public static int Max(int a, int b) => a > b ? a : b;
     }
 }
