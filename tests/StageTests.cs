@@ -249,6 +249,10 @@ public class StageTests
         Mission.currentEnemy = 15;
         game.Wait(0.02f);
         Assert.True(Shown("ClearPortal"));
+        Sky.DamageCalulate(72); // 30 HP left: grade C
+        game.Run("enter SKY3 ClearPortal");
+        game.Wait(1.1f);
+        Assert.Equal(3, Mission.missionGrade);
 
         // Stages 3 and 4: kills and all items but one show the portal view, the last item the portal.
         foreach (var (stage, item) in new[] { (3, "Map"), (4, "Key") })
@@ -271,10 +275,12 @@ public class StageTests
         Assert.Equal(289, Mission.timeLeft);
         game.Wait(1.1f);
         Assert.Equal(288, Mission.timeLeft);
+        Mission.timeLeft = 50; // grade B from 40 to 74 seconds left
         game.Run("enter SKY3 Document");
         Assert.True(Shown("DocView"));
         Assert.Contains("sound clear", game.Run("wait 6.1"));
         Assert.True(Mission.isMissionClear);
+        Assert.Equal(2, Mission.missionGrade);
         Assert.Equal(5, EncryptedPlayerPrefs.GetInt("CurrentStage5"));
 
         // Stage 5: the kills bring the item to one of six points, the sixth included; taking it opens
