@@ -64,11 +64,6 @@ public class TriggerWave : MonoBehaviour {
 		{
 			Destroy(_bossPortal);
 
-			// Only the first entry pauses the mission timer; the opening sequence resumes it.
-			if(triggerEnter == 0)
-			{
-				mission.isTimeStop = true;
-			}
 			skyNav.enabled = true;
 			
 			if( MenuMgr.isBgSound )
@@ -79,12 +74,13 @@ public class TriggerWave : MonoBehaviour {
 				
 			}
 			
-			// Only the first entry starts the sequence, so only one wave loop runs. Later entries
-			// still restart the music.
+			// Only the first entry pauses the mission timer and starts the sequence, which resumes
+			// it, so only one wave loop runs. Later entries still restart the music.
 			triggerEnter++;
 
 			if(triggerEnter == 1)
 			{
+				mission.isTimeStop = true;
 				StartCoroutine(CloseAndStart());
 			}
 		}
