@@ -298,8 +298,8 @@ public class SkyState : MonoBehaviour
 	{
         // OnGUI can run several times a frame, and each call refreshes the coin label and the HP
         // bar. The fill is HP × 0.01, so 100 HP fills the bar and 45 HP gives 0.45.
-        this.@collectButterLabel.text = ButterCoin.Instance().ShowGetButter();
-		this._uiHPsprite.fillAmount = (float)this.skyHP * 0.01f;
+        this.collectButterLabel.text = ButterCoin.Instance().ShowGetButter();
+		this._uiHPsprite.fillAmount = this.skyHP * 0.01f;
     }
 
 	public void Walk()
@@ -319,7 +319,7 @@ public class SkyState : MonoBehaviour
 			// A potion heals 20, capped at 100. The fill is set before the cap, so 90 HP briefly
 			// shows 1.1 until OnGUI redraws it at 1.0.
 			this.skyHP += 20;
-            this._uiHPsprite.fillAmount = (float)this.skyHP * 0.01f;
+            this._uiHPsprite.fillAmount = this.skyHP * 0.01f;
             if (this.skyHP >= 100)
             {
                 this.skyHP = 100;

@@ -18,7 +18,7 @@ public class SlideShow : MonoBehaviour
 	{
 		base.guiTexture.texture = this.slides[this.currentSlide];
 		// A negative half-size inset centres the texture on the object's screen position.
-		base.guiTexture.pixelInset = new Rect((float)(-this.slides[this.currentSlide].width / 2), (float)(-this.slides[this.currentSlide].height / 2), (float)this.slides[this.currentSlide].width, (float)this.slides[this.currentSlide].height);
+		base.guiTexture.pixelInset = new Rect(-this.slides[this.currentSlide].width / 2, -this.slides[this.currentSlide].height / 2, this.slides[this.currentSlide].width, this.slides[this.currentSlide].height);
 		this.currentSlide++;
 	}
 
@@ -27,7 +27,7 @@ public class SlideShow : MonoBehaviour
 		if (this.timeSinceLast > this.changeTime && this.currentSlide < this.slides.Length)
 		{
 			base.guiTexture.texture = this.slides[this.currentSlide];
-			base.guiTexture.pixelInset = new Rect((float)(-this.slides[this.currentSlide].width / 2), (float)(-this.slides[this.currentSlide].height / 2), (float)this.slides[this.currentSlide].width, (float)this.slides[this.currentSlide].height);
+			base.guiTexture.pixelInset = new Rect(-this.slides[this.currentSlide].width / 2, -this.slides[this.currentSlide].height / 2, this.slides[this.currentSlide].width, this.slides[this.currentSlide].height);
 			this.timeSinceLast = 0f;
 			this.currentSlide++;
 		}

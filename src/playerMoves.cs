@@ -66,7 +66,7 @@ public class playerMoves : MonoBehaviour {
             this.speed = 1.0f;
         }
         // The split point is read once at Start, so a later resolution change does not move it.
-        this._halfWidth = (float)Screen.width * 0.5f;
+        this._halfWidth = Screen.width * 0.5f;
         this.touchPos_l = new Vector2(0f, 0f);
         this.theTouch_l = new Vector2(0f, 0f);
         this.origin_l = new Vector2(0f, 0f);

@@ -39,13 +39,7 @@ public class playerScript : MonoBehaviour
 
         // Bar width is 300 / (max / current). For example, 50 of 100 gives 150 px. The clamp above
         // keeps current between 0 and max, and 0 gives a width of 0.
-        GUI.Box(new Rect(10f, 10f, this.healthBarLength / ((float)this.maxHealth / (float)this.currentHealth), 20f),
-		        string.Concat(new object[]
-		{
-			this.currentHealth,
-			"/",
-			this.maxHealth
-		}));
+        GUI.Box(new Rect(10f, 10f, this.healthBarLength / ((float)this.maxHealth / this.currentHealth), 20f), this.currentHealth + "/" + this.maxHealth);
         GUI.Box(new Rect(10f, this._height * 0.1f, 70f, 25f), "Butter : " + ButterCoin.Instance().butter);
     }
 
@@ -60,7 +54,7 @@ public class playerScript : MonoBehaviour
         if (collision.transform.tag == "lifeItem")
         {
             currentHealth += 20;
-            this._uiHPsprite.fillAmount = (float)this.currentHealth * 0.01f;
+            this._uiHPsprite.fillAmount = this.currentHealth * 0.01f;
         }
         if (collision.transform.tag == "butter")
         {
