@@ -152,9 +152,7 @@ public class PlayerBulletScript : MonoBehaviour {
 	public int DamageCalculate(int enemyHp, int myDamage)
 	{
 		// Returns the HP left, which can be negative: 20 HP hit for 33 gives -13.
-		int result = enemyHp - myDamage;
-
-		return result;
+		return enemyHp - myDamage;
 	}
 
 	private enum WEAPONTYPE

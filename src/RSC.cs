@@ -37,9 +37,8 @@ public class RSC
     {
         for (int i = 0; i < arg.Length; i++)
         {
-            string key = arg[i];
             // Removing a name that is not cached does nothing.
-            _cache.Remove(key);
+            _cache.Remove(arg[i]);
         }
     }
 

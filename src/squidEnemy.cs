@@ -132,8 +132,7 @@ public class squidEnemy : MonoBehaviour
                     squidAni.CrossFade("attack2");
                 }
                 currentDelay = maxDelay;
-                SkyState temp = GameObject.Find("SKY3").GetComponent<SkyState>();
-                temp.DamageCalulate(enemyDamage);
+                GameObject.Find("SKY3").GetComponent<SkyState>().DamageCalulate(enemyDamage);
 
                 if (MenuMgr.isEffectSound == true)
                 {
