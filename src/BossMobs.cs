@@ -89,8 +89,8 @@ public class BossMobs : MonoBehaviour {
 			{
 				// Range(0, 2) returns 0 or 1, so a new attack starts about half the time. Damage
 				// below applies only while the attack clip is playing.
-				int spawnNum = UnityEngine.Random.Range( 0, 2 );
-				if( spawnNum == 0 )
+				int attackNum = UnityEngine.Random.Range( 0, 2 );
+				if( attackNum == 0 )
 				{
 					 animation.CrossFade("attack");
 				}

@@ -39,7 +39,7 @@ public class ItemShopMgr : MonoBehaviour {
 	public UILabel    gunPrice;
 
 	/// <summary>
-	/// Displayed prices only, indexed like _gunState. OnOnBuy charges the GunClass prices below, so
+	/// Displayed prices only, indexed like _gunState. OnBuy charges the GunClass prices below, so
 	/// both must be kept matching.
 	/// </summary>
 	public int [] 	  price;

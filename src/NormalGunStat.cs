@@ -168,7 +168,7 @@ public class NormalGunStat : MonoBehaviour {
 					// 발사 버튼을 눌렀을 때
 					if ( _shotBtn.HitTest(Input.GetTouch(i).position) && currentBulletNum > 0)
 					{
-						Shott();
+						FireShot();
 						// Taps within shotDelayTime are ignored, for example 1.4 s after a
 						// GOLD_NORMAL shot.
 						shotDelay = shotDelayTime;
@@ -195,7 +195,7 @@ public class NormalGunStat : MonoBehaviour {
 	}
 	
 	// 총알 발사
-	public void Shott()
+	public void FireShot()
 	{	
 		if (currentBulletNum <= 0)
 		{

@@ -30,7 +30,7 @@ public class reSpawnEnemyMgr : MonoBehaviour {
     public int[] killAchievNumber;
     public int[] bonusButter;
 
-    private SurvivalMission isSurvivalStart;
+    private SurvivalMission survivalMission;
     private SurvivalMission missionTime;
 
     public int currentEnemy;
@@ -43,7 +43,7 @@ public class reSpawnEnemyMgr : MonoBehaviour {
         EncryptedPlayerPrefs.keys = new string[] { "KEY_PLACEHOLDER_1", "KEY_PLACEHOLDER_2", "KEY_PLACEHOLDER_3", "KEY_PLACEHOLDER_4", "KEY_PLACEHOLDER_5" };
         waveCount = GameObject.Find("Label(Wave)").GetComponent<UILabel>();
         // Both fields hold the same SurvivalMission component.
-        isSurvivalStart = GameObject.Find("__Mission").GetComponent<SurvivalMission>();
+        survivalMission = GameObject.Find("__Mission").GetComponent<SurvivalMission>();
         missionTime = GameObject.Find("__Mission").GetComponent<SurvivalMission>();
 
         waveCount.enabled = false;
@@ -54,7 +54,7 @@ public class reSpawnEnemyMgr : MonoBehaviour {
 	void Update () {
 
         // Nothing advances, startTime included, until the mission starts the wave.
-        if(!isSurvivalStart.isWaveStart)
+        if(!survivalMission.isWaveStart)
           return;
 
         startTime += Time.deltaTime;

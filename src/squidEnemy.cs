@@ -122,8 +122,8 @@ public class squidEnemy : MonoBehaviour
             {
                 // Random.Range with int arguments excludes the upper bound, so this yields 0 or 1
                 // and the two attack animations are picked with equal odds.
-                int _temp = Random.Range(0, 2);
-                if (_temp == 0)
+                int _attackNum = Random.Range(0, 2);
+                if (_attackNum == 0)
                 {
                     squidAni.CrossFade("attack");
                 }
@@ -184,25 +184,25 @@ public class squidEnemy : MonoBehaviour
                 GameObject.Find("__Mission").GetComponent<Mission>().currentEnemy++;
                 GameObject.Find("__Mission").GetComponent<Mission>().SendMessage("TweenMissionKillMsg");
 
-                int item_temp = Random.Range(0, 100);
+                int randomNum = Random.Range(0, 100);
                 // Roll is 0..99: 81-99 drops item 0 (19%), 61-80 item 1 (20%), 41-60 item 2 (20%),
                 // 0-9 item 3 (10%); 10-40 drops nothing. _dropItem needs at least four entries.
-                if (item_temp > 80)
+                if (randomNum > 80)
                 {
                     GameObject _instItem0 = Instantiate(_dropItem[0]) as GameObject;
                     _instItem0.transform.position = new Vector3(this.transform.position.x, 0.5f, this.transform.position.z);
                 }
-                else if (item_temp > 60)
+                else if (randomNum > 60)
                 {
                     GameObject _instItem1 = Instantiate(_dropItem[1]) as GameObject;
                     _instItem1.transform.position = new Vector3(this.transform.position.x, 0.5f, this.transform.position.z);
                 }
-                else if (item_temp > 40)
+                else if (randomNum > 40)
                 {
                     GameObject _instItem2 = Instantiate(_dropItem[2]) as GameObject;
                     _instItem2.transform.position = new Vector3(this.transform.position.x, 0.5f, this.transform.position.z);
                 }
-                else if (item_temp < 10)
+                else if (randomNum < 10)
                 {
                     GameObject _instItem3 = Instantiate(_dropItem[3]) as GameObject;
                     // Item 3 is placed higher than the others, at y 0.9 instead of 0.5.
