@@ -189,11 +189,11 @@ public class KingSquidEnemy : MonoBehaviour {
                 // (10 %) drop item 1, raised higher at 0.9.
                 int randomNum = Random.Range(0, 100);
                 if (randomNum >= 10) {
-                    GameObject tmperItem = Instantiate(_dropItem[0]) as GameObject;
-                    tmperItem.transform.position = new Vector3(this.transform.position.x, 0.5f, this.transform.position.z);
+                    GameObject spawnItem = Instantiate(_dropItem[0]) as GameObject;
+                    spawnItem.transform.position = new Vector3(this.transform.position.x, 0.5f, this.transform.position.z);
                 } else if (randomNum < 10) {
-                    GameObject tmperItem = Instantiate(_dropItem[1]) as GameObject;
-                    tmperItem.transform.position = new Vector3(this.transform.position.x, 0.9f, this.transform.position.z);
+                    GameObject spawnItem = Instantiate(_dropItem[1]) as GameObject;
+                    spawnItem.transform.position = new Vector3(this.transform.position.x, 0.9f, this.transform.position.z);
                 }
             }
         }

@@ -117,17 +117,17 @@ public class MakeSquidEnemy : MonoBehaviour {
                 // at least four entries.
                 int randomNum = Random.Range(0, 100);
                 if (randomNum > 80) {
-                    GameObject tmperItem = Instantiate(_dropItem[0]) as GameObject;
-                    tmperItem.transform.position = new Vector3(this.transform.position.x, 0.5f, this.transform.position.z);
+                    GameObject spawnItem = Instantiate(_dropItem[0]) as GameObject;
+                    spawnItem.transform.position = new Vector3(this.transform.position.x, 0.5f, this.transform.position.z);
                 } else if (randomNum > 60) {
-                    GameObject tmperItem = Instantiate(_dropItem[1]) as GameObject;
-                    tmperItem.transform.position = new Vector3(this.transform.position.x, 0.5f, this.transform.position.z);
+                    GameObject spawnItem = Instantiate(_dropItem[1]) as GameObject;
+                    spawnItem.transform.position = new Vector3(this.transform.position.x, 0.5f, this.transform.position.z);
                 } else if (randomNum > 40) {
-                    GameObject tmperItem = Instantiate(_dropItem[2]) as GameObject;
-                    tmperItem.transform.position = new Vector3(this.transform.position.x, 0.5f, this.transform.position.z);
+                    GameObject spawnItem = Instantiate(_dropItem[2]) as GameObject;
+                    spawnItem.transform.position = new Vector3(this.transform.position.x, 0.5f, this.transform.position.z);
                 } else if (randomNum < 10) {
-                    GameObject tmperItem = Instantiate(_dropItem[3]) as GameObject;
-                    tmperItem.transform.position = new Vector3(this.transform.position.x, 0.9f, this.transform.position.z);
+                    GameObject spawnItem = Instantiate(_dropItem[3]) as GameObject;
+                    spawnItem.transform.position = new Vector3(this.transform.position.x, 0.9f, this.transform.position.z);
                 }
             }
         }
