@@ -289,14 +289,14 @@ public class GameMenuMgr : MonoBehaviour
 		if(MenuMgr.isEffectSound)
 		{
 			MenuMgr.isEffectSound = false;
-			UISprite _bgSound = GameObject.Find("EffectSound").GetComponent<UISprite>();
-			_bgSound.spriteName = "soundoff_pad";
+			UISprite _effectSound = GameObject.Find("EffectSound").GetComponent<UISprite>();
+			_effectSound.spriteName = "soundoff_pad";
 		}
 		else
 		{
 			MenuMgr.isEffectSound = true;
-			UISprite _bgSound = GameObject.Find("EffectSound").GetComponent<UISprite>();
-			_bgSound.spriteName = "soundon_pad";
+			UISprite _effectSound = GameObject.Find("EffectSound").GetComponent<UISprite>();
+			_effectSound.spriteName = "soundon_pad";
 		}
 	}
 }
